@@ -1,0 +1,113 @@
+using UnityEngine;
+
+public class GesturesController : MonoBehaviour
+{
+    /// <summary>
+    /// -1 means no finger is dragging this object.
+    /// </summary>
+    int dragFingerIndex = -1;
+
+    // Use this for initialization
+	void Start () {
+
+    }
+
+    void OnEnable()
+    {
+        Debug.Log("Registering finger gesture events from C# script");
+
+        // Handlers are added in OnEnable and removed in OnDisable, so a disabled object never
+        // receives drags.
+        FingerGestures.OnFingerDragBegin += FingerGestures_OnFingerDragBegin;
+        FingerGestures.OnFingerDragMove += FingerGestures_OnFingerDragMove;
+        FingerGestures.OnFingerDragEnd += FingerGestures_OnFingerDragEnd;
+    }
+
+    void OnDisable()
+    {
+        FingerGestures.OnFingerDragBegin -= FingerGestures_OnFingerDragBegin;
+        FingerGestures.OnFingerDragMove -= FingerGestures_OnFingerDragMove;
+        FingerGestures.OnFingerDragEnd -= FingerGestures_OnFingerDragEnd;
+    }
+
+    public UICamera SecondCamera;
+
+    float fingerStartPos;
+
+    void FingerGestures_OnFingerDragBegin(int fingerIndex, Vector2 fingerPos, Vector2 startPos)
+    {
+        GameObject obj = PickObject(startPos);
+        // The start position is recorded for every finger, even ones that do not hit this object,
+        // so a second touch can disturb the delta.
+        fingerStartPos = startPos.x;
+
+        if(obj == this.transform.gameObject)
+        {
+            dragFingerIndex = fingerIndex;
+        }
+    }
+
+    public bool DenyLeftDrag = false;
+    public bool DenyRightDrag = false;
+
+    void FingerGestures_OnFingerDragMove(int fingerIndex, Vector2 fingerPos, Vector2 delta)
+    {
+        // The delta is taken against the last move position, so each event shifts the object by
+        // the finger's movement since the previous event.
+        float delta2 = fingerPos.x - fingerStartPos;
+        fingerStartPos = fingerPos.x;
+
+        if (fingerIndex == dragFingerIndex)
+        {
+            // Despite the names, DenyLeftDrag blocks movement to the right (positive delta), and
+            // DenyRightDrag blocks movement to the left.
+            if(!DenyLeftDrag && delta2 > 0)
+            {
+                this.transform.localPosition = new Vector3(this.transform.localPosition.x + delta2,
+                                                           this.transform.localPosition.y,
+                                                           this.transform.localPosition.z);
+            }
+
+            if(!DenyRightDrag && delta2 < 0)
+            {
+                this.transform.localPosition = new Vector3(this.transform.localPosition.x + delta2,
+                                                           this.transform.localPosition.y,
+                                                           this.transform.localPosition.z);
+            }
+        }
+    }
+
+    void FingerGestures_OnFingerDragEnd(int fingerIndex, Vector2 fingerPos)
+    {
+        if (fingerIndex == dragFingerIndex)
+        {
+            dragFingerIndex = -1;
+        }
+    }
+
+    public GameObject PickObject(Vector2 screenPos)
+    {
+        Ray ray = this.SecondCamera.GetComponent<Camera>().ScreenPointToRay(screenPos);
+        RaycastHit hit;
+        // Only the nearest collider hit by the ray from SecondCamera counts, so an object in front
+        // blocks the pick.
+        if(Physics.Raycast(ray, out hit))
+        {
+            return hit.collider.gameObject;
+        }
+        else
+        {
+            return null;
+        }
+    }
+
+    public Vector3 GetWorldPos(Vector2 screenPos)
+    {
+        Ray ray = this.SecondCamera.GetComponent<Camera>().ScreenPointToRay(screenPos);
+
+        // This finds where the ray crosses the z = 0 plane. A ray parallel to that plane divides
+        // by zero.
+        float planeDepth = -ray.origin.z / ray.direction.z;
+        return ray.GetPoint(planeDepth);
+    }
+}
