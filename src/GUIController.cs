@@ -176,7 +176,7 @@ public class GUIController : MonoBehaviour {
 		_starsCollectedMessage = GameObject.Find("StarsCollectedLabel").GetComponent<UILabel>();
 		_currentLevelVictoryMessage = GameObject.Find("CurrentLevelLabelVictory").GetComponent<UILabel>();
 		// The challenge labels and panels are looked up only in Arcade mode, so they stay null in
-		// Master mode. Any code that touches them must check GamePlayType first.
+		// Tutorial mode. Any code that touches them must check GamePlayType first.
 		if (_gameController.GamePlayType == GameplayType.Arcade) {
 			_currentLevelLabelFailedChallenge = GameObject.Find("CurrentLevelLabelFailedChallenge").GetComponent<UILabel>();
 			_currentLevelLabelVictoryChallenge = GameObject.Find("CurrentLevelLabelVictoryChallenge").GetComponent<UILabel>();
@@ -221,13 +221,13 @@ public class GUIController : MonoBehaviour {
 			_debugPanel.active = false;
 		}
 		
-		// The mode sets the HUD layout once here. Arcade shows the fuel bar, Master shows the
+		// The mode sets the HUD layout once here. Arcade shows the fuel bar, Tutorial shows the
 		// stars, and any other GameplayType leaves both panels as the scene has them.
 		if (_gameController.GamePlayType == GameplayType.Arcade) {
 			_starsPanel.active = false;
 			_fuelPanel.active = true;
 		}
-		else if (_gameController.GamePlayType == GameplayType.Master) {
+		else if (_gameController.GamePlayType == GameplayType.Tutorial) {
 			_starsPanel.active = true;
 			_fuelPanel.active = false;
 		}
@@ -343,7 +343,7 @@ public class GUIController : MonoBehaviour {
 	public void ShowGameOver () {
 		PlayerProfile _profile = GameController.Profile;
 		
-		if (_gameController.GamePlayType == GameplayType.Master) {
+		if (_gameController.GamePlayType == GameplayType.Tutorial) {
             GUIUtils.HidePanel(_victoryMenuPanel);
             GUIUtils.HidePanel(_pauseMenuPanel);
             GUIUtils.ShowPanel(_failedMenuPanel);
@@ -381,7 +381,7 @@ public class GUIController : MonoBehaviour {
 	public void ShowVictory () {
 		PlayerProfile _profile = GameController.Profile;
 		
-		if (_gameController.GamePlayType == GameplayType.Master) {
+		if (_gameController.GamePlayType == GameplayType.Tutorial) {
 			string _levelText = Localization.instance.Get("LevelNormal");
 			
 			// This shows the profile's total across all levels, not the coins from this level.
