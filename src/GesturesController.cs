@@ -59,16 +59,16 @@ public class GesturesController : MonoBehaviour
 
         if (fingerIndex == dragFingerIndex)
         {
-            // Despite the names, DenyLeftDrag blocks movement to the right (positive delta), and
-            // DenyRightDrag blocks movement to the left.
-            if(!DenyLeftDrag && delta2 > 0)
+            // DenyLeftDrag blocks movement to the left (negative delta), and DenyRightDrag blocks
+            // movement to the right.
+            if(!DenyRightDrag && delta2 > 0)
             {
                 this.transform.localPosition = new Vector3(this.transform.localPosition.x + delta2,
                                                            this.transform.localPosition.y,
                                                            this.transform.localPosition.z);
             }
 
-            if(!DenyRightDrag && delta2 < 0)
+            if(!DenyLeftDrag && delta2 < 0)
             {
                 this.transform.localPosition = new Vector3(this.transform.localPosition.x + delta2,
                                                            this.transform.localPosition.y,
