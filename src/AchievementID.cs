@@ -1,0 +1,5 @@
+public enum AchievementID
+{
+	None,
+	LastElement
+}

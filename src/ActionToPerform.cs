@@ -1,0 +1,6 @@
+public enum ActionToPerform
+{
+	None,
+	LaunchLevelSelectionTrainingMode,
+	LaunchChallengeIntroTwoMode
+}

@@ -1,0 +1,6 @@
+public enum GameTimeState
+{
+	None,
+	SlowingDown,
+	Restoring
+}

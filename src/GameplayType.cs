@@ -1,0 +1,5 @@
+public enum GameplayType
+{
+	Arcade,
+	Tutorial
+}

@@ -1,0 +1,7 @@
+public enum ItemID
+{
+	None,
+	InventoryObject1,
+	InventoryObject2,
+	InventoryObject3
+}

@@ -1,0 +1,5 @@
+public enum PlayerAttributeID
+{
+	Speed,
+	LastElement
+}
