@@ -224,7 +224,7 @@ public static class Scenes
         Pickup<CoinPickup>("Coin", root, 16);
         Pickup<CoinPickup>("Coin", root, 22);
         Pickup<FuelPickup>("Fuel", root, 28).Quantity = 20;
-        Obstacle(root, 32);
+        Obstacle(root, 60);
         Enemy("SideEnemy", root, 20, false);
         if (type == GameplayType.Tutorial) Enemy("MainObjective", root, 45, true);
         Box(Make<EnterMagnet>("Magnet", root, 100, 9).gameObject, 10, 30, true);
@@ -268,7 +268,7 @@ public static class Scenes
 
     static void Obstacle(GameObject root, float x)
     {
-        GameObject obstacle = Make<ObstacleBase>("Obstacle", root, x, 19).gameObject;
+        GameObject obstacle = Make<ObstacleBase>("Obstacle", root, x, 17).gameObject;
         Box(obstacle, 2, 2, false);
         obstacle.AddComponent<AudioSource>();
     }
