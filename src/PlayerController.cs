@@ -1,12 +1,14 @@
 using UnityEngine;
 
 [AddComponentMenu( "TORNENOR/Player Controller" )]
-public class PlayerController : MonoBehaviour {
+public class PlayerController : MonoBehaviour, IPlayerAttributesOwner {
 
     private GameController _gameController;
 
     public float FlyingSpeed = 30.0f;
     public float HorizontalSpeed = 1200.0f;
+    // HorizontalSpeed for each value of the Speed attribute; the last entry serves higher values.
+    public float[] HorizontalSpeedPerLevel = { 1200.0f };
     public float MinThrust = 10;
     public float MaxThrust = 30;
     public float Accel = 5;
@@ -30,6 +32,10 @@ public class PlayerController : MonoBehaviour {
     // Use this for initialization
     void Start() {
         _gameController = GameController.GetGameController();
+    }
+
+    public void UpdatePlayerAttributes( PlayerAttributes attributes ) {
+        HorizontalSpeed = PlayerAttributes.Get( attributes.Speed, HorizontalSpeedPerLevel );
     }
 
     // Update is called once per frame
