@@ -43,7 +43,9 @@ public static class FacebookAndroid
 
 public static class FacebookManager
 {
+#pragma warning disable CS0067 // the stand-in makes no custom requests, so it never raises this
     public static event Action<object> customRequestReceivedEvent;
+#pragma warning restore CS0067
 }
 
 public class Facebook
