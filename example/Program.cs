@@ -66,6 +66,12 @@ public static class Commands
     /// <summary>The first active object whose name, or path ending ("Parent/Child"), is the given one.</summary>
     public static GameObject Find(string path)
     {
-        return Host.Objects.FirstOrDefault(g => g.activeInHierarchy && Show.Path(g).EndsWith(path) && (Show.Path(g) == path || Show.Path(g).EndsWith("/" + path)));
+        return Host.Objects.FirstOrDefault(g => g.activeInHierarchy && Named(g, path));
+    }
+
+    public static bool Named(GameObject g, string path)
+    {
+        string full = Show.Path(g);
+        return full == path || full.EndsWith("/" + path);
     }
 }

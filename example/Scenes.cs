@@ -186,7 +186,7 @@ public static class Scenes
     {
         GameController game = Make<GameController>("GameController");
         game.GamePlayType = type;
-        Make<TutorialController>("TutorialController");
+        TutorialController tutorial = Make<TutorialController>("TutorialController");
         foreach (string sound in new[] { "Defeat", "HitFloor", "Victory", "Background Music" }) Make<AudioSource>(sound);
 
         GameObject player = Make("Player");
@@ -217,7 +217,7 @@ public static class Scenes
         Make<BloodSplash>("BloodSplash").Textures = new Texture2D[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
 
         game.GUIController = Make<GUIController>("GUIController");
-        Interface(type);
+        Interface(type, tutorial);
 
         GameObject root = Make("GameRoot");
         Pickup<CoinPickup>("Coin", root, 10);
@@ -302,7 +302,7 @@ public static class Scenes
         Box(Make<EnterWaterfallPart>("WaterfallPartTrigger0", root, x, 9).gameObject, 10, 30, true);
     }
 
-    static void Interface(GameplayType type)
+    static void Interface(GameplayType type, TutorialController tutorial)
     {
         GameObject root = UIRoot();
         GameObject hud = Make("HUD", root);
@@ -322,7 +322,6 @@ public static class Scenes
         GameObject start = Make("StartLevelWindow", root);
         start.AddComponent<UIPanel>();
         Label("StartLevelNumberLabel", start);
-        TutorialController tutorial = GameObject.Find("TutorialController").GetComponent<TutorialController>();
         tutorial.StartLevelLabelOne = Label("StartLevelLabelOne", start).transform;
         tutorial.StartLevelButton = Button("StartLevelButton", start, typeof(TapToStartButtonController)).transform;
         GameObject window = Make("TutorialWindow", start);

@@ -35,7 +35,7 @@ public static class Show
 
     public static string Object(string name)
     {
-        GameObject g = Commands.Find(name) ?? Host.Objects.FirstOrDefault(o => Path(o).EndsWith(name));
+        GameObject g = Commands.Find(name) ?? Host.Objects.FirstOrDefault(o => Commands.Named(o, name));
         if (g == null) return "no object named " + name;
         StringBuilder text = new StringBuilder(Path(g) + (g.activeInHierarchy ? " (active)" : " (inactive)") + " at " + g.transform.position);
         foreach (Component c in g.GetComponents(typeof(Component)).Skip(1))
