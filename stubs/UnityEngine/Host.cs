@@ -73,7 +73,7 @@ namespace UnityEngine
         /// <summary>Loads a scene at once, as the player's first scene.</summary>
         public static void Start(string scene)
         {
-            _loads.Add(new Load { name = scene, operation = new AsyncOperation() });
+            RequestLoad(scene, false, new AsyncOperation());
             ProcessLoads();
         }
 
