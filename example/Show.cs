@@ -28,9 +28,18 @@ public static class Show
             text.AppendLine(string.Format("game: level {0}, coins {1}, objectives {2}, lives {3}, fuel {4}/{5}, paused {6}, game over {7}, main objective {8}",
                 game.CurrentLevel, game.Coins, game.Objectives, game.Lives, game.Fuel, game.MaxFuel, game.IsPaused, game.IsGameOver, game.IsMainObjectiveAchieved));
             text.AppendLine("player: " + game.PlayerController.transform.position + (game.PlayerController.enabled ? "" : " (controller disabled)"));
-            text.AppendLine("stars lit: " + string.Join(", ", active.Select(g => g.GetComponent<UISlicedSprite>()).Where(s => s != null && s.enabled && s.name.StartsWith("Star")).Select(s => s.name)));
+            text.AppendLine("stars lit: " + string.Join(", ", active.Select(g => g.GetComponent<UISlicedSprite>())
+                .Where(s => s != null && s.enabled && s.name.StartsWith("Star") && InShownPanel(s))
+                .Select(s => s.name)));
         }
         return text.ToString().TrimEnd();
+    }
+
+    /// <summary>A sprite straight under a panel counts only while that panel is shown.</summary>
+    static bool InShownPanel(Component c)
+    {
+        UIPanel panel = c.transform.parent.GetComponent<UIPanel>();
+        return panel == null || panel.enabled;
     }
 
     public static string Object(string name)
