@@ -186,7 +186,7 @@ namespace UnityEngine
                 foreach (Component c in g.components.ToList())
                 {
                     if (now && !c.awoken) Wake(c);
-                    else if (c.awoken && c is Behaviour && ((Behaviour)c).enabled) Send(c, now ? "OnEnable" : "OnDisable");
+                    else if (Enabled(c)) Send(c, now ? "OnEnable" : "OnDisable");
                 }
             }
         }
@@ -205,7 +205,7 @@ namespace UnityEngine
                 else if (o is Component && !o.destroyed)
                 {
                     Component c = (Component)o;
-                    if (c is Behaviour && ((Behaviour)c).enabled && c.awoken && c.gameObject.activeInHierarchy) Send(c, "OnDisable");
+                    if (Enabled(c) && c.gameObject.activeInHierarchy) Send(c, "OnDisable");
                     c.destroyed = true;
                     c.gameObject.components.Remove(c);
                 }
@@ -221,7 +221,7 @@ namespace UnityEngine
             {
                 if (part.activeInHierarchy)
                     foreach (Component c in part.components.ToList())
-                        if (c.awoken && c is Behaviour && ((Behaviour)c).enabled) Send(c, "OnDisable");
+                        if (Enabled(c)) Send(c, "OnDisable");
             }
             if (g.transform.parent != null) g.transform.parent = null;
             foreach (GameObject part in subtree)
@@ -273,17 +273,29 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>An awoken, enabled behaviour: one that gets OnDisable when it stops.</summary>
+        static bool Enabled(Component c)
+        {
+            Behaviour b = c as Behaviour;
+            return b != null && b.awoken && b.enabled;
+        }
+
+        /// <summary>Checked again for each behaviour, since an earlier script may have changed it.</summary>
+        static bool Runs(MonoBehaviour b)
+        {
+            return !b.destroyed && Enabled(b) && b.gameObject.activeInHierarchy;
+        }
+
         static IEnumerable<MonoBehaviour> Running()
         {
-            return Active().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled && b.awoken && !b.destroyed).ToList();
+            return Active().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(Runs).ToList();
         }
 
         static void Broadcast(string method, params object[] args)
         {
             foreach (MonoBehaviour b in Running())
             {
-                if (b.destroyed || !b.enabled || !b.gameObject.activeInHierarchy) continue;
-                Send(b, method, args);
+                if (Runs(b)) Send(b, method, args);
             }
         }
 
@@ -295,7 +307,7 @@ namespace UnityEngine
                 more = false;
                 foreach (MonoBehaviour b in Running())
                 {
-                    if (b.destroyed || !b.enabled || !b.gameObject.activeInHierarchy || !_started.Add(b)) continue;
+                    if (!Runs(b) || !_started.Add(b)) continue;
                     more = true;
                     Send(b, "Start");
                 }
