@@ -10,10 +10,7 @@ public class UILabel : UIWidget
     public string text = string.Empty;
 }
 
-public class UISlicedSprite : UIWidget
-{
-    public string spriteName;
-}
+public class UISlicedSprite : UIWidget { }
 
 public class UIPanel : MonoBehaviour { }
 

@@ -46,7 +46,6 @@ namespace UnityEngine
         public static int FrameCount { get; private set; }
 
         public static void RegisterScene(string name, Action builder) { _scenes[name] = builder; }
-        public static IEnumerable<string> SceneNames { get { return _scenes.Keys; } }
         public static IEnumerable<GameObject> Objects { get { return _objects.ToList(); } }
 
         public static void Report(string what)

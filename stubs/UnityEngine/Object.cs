@@ -199,7 +199,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale { get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation.eulerAngles = value; } }
-        public int childCount { get { return _children.Count; } }
         public Transform GetChild(int index) { return _children[index]; }
 
         /// <summary>Direct children only, inactive ones included.</summary>

@@ -4,14 +4,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration }
 
     [System.Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        None = 0, FreezePositionZ = 8, FreezeRotation = 112
     }
 
     public class Rigidbody : Component
@@ -20,7 +18,6 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public float mass = 1f;
         public bool useGravity = true;
-        public bool isKinematic;
         public RigidbodyConstraints constraints;
         internal Vector3 pendingAcceleration;
         internal Vector3 pendingTorque;
@@ -33,8 +30,6 @@ namespace UnityEngine
             {
                 case ForceMode.Force: pendingAcceleration += force / mass; break;
                 case ForceMode.Acceleration: pendingAcceleration += force; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
             }
         }
 
@@ -42,17 +37,12 @@ namespace UnityEngine
 
         internal void Integrate(float dt)
         {
-            if (!isKinematic)
-            {
-                velocity += (pendingAcceleration + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
-                angularVelocity += pendingTorque * dt;
-                if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0;
-                if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0;
-                if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;
-                if ((constraints & RigidbodyConstraints.FreezeRotation) != 0) angularVelocity = Vector3.zero;
-                transform.position += velocity * dt;
-                transform.eulerAngles += angularVelocity * (dt * Mathf.Rad2Deg);
-            }
+            velocity += (pendingAcceleration + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
+            angularVelocity += pendingTorque * dt;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;
+            if ((constraints & RigidbodyConstraints.FreezeRotation) != 0) angularVelocity = Vector3.zero;
+            transform.position += velocity * dt;
+            transform.eulerAngles += angularVelocity * (dt * Mathf.Rad2Deg);
             pendingAcceleration = Vector3.zero;
             pendingTorque = Vector3.zero;
         }

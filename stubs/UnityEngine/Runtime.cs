@@ -29,11 +29,10 @@ namespace UnityEngine
 
     public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Space, Return, Escape }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
@@ -52,7 +51,6 @@ namespace UnityEngine
         public static bool GetButtonUp(string name) { return _released.Contains(name); }
         public static int touchCount { get { return _touches.Count; } }
         public static Touch GetTouch(int index) { return _touches[index]; }
-        public static Touch[] touches { get { return _touches.ToArray(); } }
 
         public static void PressKey(KeyCode key) { _down.Add(key); }
         public static void HoldButton(string name) { _held.Add(name); }
