@@ -32,10 +32,7 @@ public static class Commands
         {
             case "quit": return false;
             case "frames": Host.Frames(int.Parse(words[1])); break;
-            case "click":
-                if (!UICamera.Click(Find(rest))) Host.Output("nothing clickable named " + rest);
-                Host.Frame();
-                break;
+            case "click": Host.Frame(() => { if (!UICamera.Click(Find(rest))) Host.Output("nothing clickable named " + rest); }); break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); Host.Frame(); break;
             case "hold":
                 Input.HoldButton(words[1]);
@@ -47,10 +44,12 @@ public static class Commands
             case "move": Input.Touch(Point(words), TouchPhase.Moved); Host.Frame(); break;
             case "release": Input.Touch(Input.touchCount > 0 ? Input.GetTouch(0).position : new Vector2(0, 0), TouchPhase.Ended); Host.Frame(); break;
             case "slider":
-                GameObject slider = Find(words[1]);
-                if (slider == null) Host.Output("no slider named " + words[1]);
-                else slider.GetComponent<UISlider>().sliderValue = float.Parse(words[2], CultureInfo.InvariantCulture);
-                Host.Frame();
+                Host.Frame(() =>
+                {
+                    GameObject slider = Find(words[1]);
+                    if (slider == null) Host.Output("no slider named " + words[1]);
+                    else slider.GetComponent<UISlider>().sliderValue = float.Parse(words[2], CultureInfo.InvariantCulture);
+                });
                 break;
             case "show": Host.Output(rest.Length > 0 ? Show.Object(rest) : Show.Scene()); break;
             default: Host.Output("unknown command: " + line); break;

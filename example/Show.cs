@@ -35,10 +35,10 @@ public static class Show
         return text.ToString().TrimEnd();
     }
 
-    /// <summary>A sprite straight under a panel counts only while that panel is shown.</summary>
+    /// <summary>A sprite counts only while its panel is shown.</summary>
     static bool InShownPanel(Component c)
     {
-        UIPanel panel = c.transform.parent.GetComponent<UIPanel>();
+        UIPanel panel = UIPanel.Find(c.transform);
         return panel == null || panel.enabled;
     }
 

@@ -21,6 +21,24 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
+    public void A_click_right_after_a_load_reaches_started_scripts()
+    {
+        Host.Start("Level 03");
+        Run("click StartLevelButton");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Shown("StartLevelWindow"));
+    }
+
+    [Fact]
+    public void A_button_on_a_hidden_panel_takes_no_click()
+    {
+        Play("Level 03");
+        Run("click NextLevelButton", "frames 5");
+        Assert.Contains("nothing clickable named NextLevelButton", Output);
+        Assert.Equal("Level 03", Scene);
+    }
+
+    [Fact]
     public void Tutorial_window_opens_on_levels_1_2_6_and_every_fifth_to_41_only()
     {
         int[] tutorials = { 1, 2, 6, 11, 16, 21, 26, 31, 36, 41 };
@@ -51,7 +69,7 @@ public class LevelTests : LevelTest
         Run("frames 60");
         Assert.True(Body.velocity.y < 0);
         Place(Player.transform.position.x, 17.9f);
-        Run("hold Jump 10");
+        Run("hold Jump 20", "frames 1");
         Assert.True(Player.transform.position.y <= Player.GetComponent<ScreenClamp>().MaxY);
         RunUntil(() => Game.IsGameOver, 600);
         Assert.InRange(Player.transform.position.y, -5.5f, -5f);
@@ -367,7 +385,7 @@ public class LevelTests : LevelTest
     public void J26_Pause_and_resume_by_button_and_Escape()
     {
         Play("Level 03");
-        Run("click PauseButton", "frames 1");
+        Run("click PauseButton", "frames 2");
         Assert.True(Game.IsPaused);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(Shown("PauseMenu"));
@@ -384,27 +402,27 @@ public class LevelTests : LevelTest
     public void J27_Restart_quit_and_level_selection_leave_the_level()
     {
         Play("Level 03");
-        Run("click RestartButton");
+        Run("click PauseButton", "frames 2", "click RestartButton");
         RunUntilScene("LoadingScreen");
         RunUntilScene("Level 03");
         Play("Level 03");
-        Run("click QuitToMenuButton");
+        Run("click PauseButton", "frames 2", "click QuitToMenuButton");
         RunUntilScene("Menu");
         Play("Level 03");
-        Run("click QuitToLevelSelectionButton");
+        Run("click PauseButton", "frames 2", "click QuitToLevelSelectionButton");
         RunUntilScene("StartGameMenu");
         Run("frames 1");
         Assert.True(Active("SelectLevelTrainingMode"));
 
         Play("ALevel 01");
         Game.CurrentLevel = 4;
-        Run("click RestartButton");
+        Run("click PauseButton", "frames 2", "click RestartButton");
         Assert.Equal(4, GameController.Profile.LevelAchievedMasterMode);
         Assert.Equal(4, PlayerPrefs.GetInt("DP_1_LevelMasterMode"));
         RunUntilScene("ALevel 01");
         Play("ALevel 01");
         Game.CurrentLevel = 6;
-        Run("click QuitToMenuButton");
+        Run("click PauseButton", "frames 2", "click QuitToMenuButton");
         Assert.Equal(6, GameController.Profile.LevelAchievedMasterMode);
     }
 

@@ -85,8 +85,8 @@ public class SavedDataTests : LevelTest
         Place(10, 9);
         Place(16, 9);
         Place(45, 7);
-        RunUntil(() => Game.IsMainObjectiveAchieved, 120);
-        Run("click QuitToLevelSelectionButton");
+        RunUntil(() => Shown("VictoryMenu"), 120);
+        Run("click VictoryMenu/QuitToLevelSelectionButton");
         RunUntilScene("StartGameMenu");
         Run("frames 1");
         Assert.True(Find<UISlicedSprite>("LevelInfo03/Star2").enabled && !Find<UISlicedSprite>("LevelInfo03/Star3").enabled);

@@ -1,5 +1,5 @@
 // NGUI replacement (not the NGUI plug-in): the widgets and helpers the scripts call, keeping
-// their state; clicks reach only an active object whose collider is enabled.
+// their state; clicks reach only an active object whose collider is enabled, on a shown panel.
 using System.Linq;
 using UnityEngine;
 
@@ -12,7 +12,19 @@ public class UILabel : UIWidget
 
 public class UISlicedSprite : UIWidget { }
 
-public class UIPanel : MonoBehaviour { }
+public class UIPanel : MonoBehaviour
+{
+    /// <summary>The nearest panel up the object's parents, the object itself first.</summary>
+    public static UIPanel Find(Transform trans)
+    {
+        for (; trans != null; trans = trans.parent)
+        {
+            UIPanel panel = trans.GetComponent<UIPanel>();
+            if (panel != null) return panel;
+        }
+        return null;
+    }
+}
 
 public class UIAnchor : MonoBehaviour { }
 
@@ -51,10 +63,12 @@ public class UISlider : MonoBehaviour
 
 public class UICamera : MonoBehaviour
 {
-    /// <summary>Delivers OnClick as a touch on the object would: only to an active object whose collider is enabled.</summary>
+    /// <summary>Delivers OnClick as a touch on the object would: only to an active object whose collider is enabled, under no hidden panel.</summary>
     public static bool Click(GameObject target)
     {
         if (target == null || !target.activeInHierarchy || target.collider == null || !target.collider.enabled) return false;
+        UIPanel panel = UIPanel.Find(target.transform);
+        if (panel != null && !panel.enabled) return false;
         target.SendMessage("OnClick");
         return true;
     }

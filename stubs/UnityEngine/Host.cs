@@ -81,11 +81,13 @@ namespace UnityEngine
             for (int i = 0; i < count; i++) Frame();
         }
 
-        public static void Frame()
+        /// <summary>One frame; the input, if any, reaches the scripts after the new ones have started.</summary>
+        public static void Frame(Action input = null)
         {
             FrameCount++;
             Time.BeginFrame();
             CallStarts();
+            if (input != null) input();
             _fixedAccumulator += Time.deltaTime;
             while (Time.timeScale > 0 && _fixedAccumulator >= Time.fixedDeltaTime)
             {
