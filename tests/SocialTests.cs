@@ -36,7 +36,7 @@ public class SocialTests : LevelTest
     [Fact]
     public void J28_Facebook_share_logs_in_first_then_posts_the_level_message()
     {
-        GameController.Profile.UserNameFacebook = "Tester";
+        FacebookAndroid.AccountName = "Alice";
         Win();
         Assert.True(Active("FacebookShareButton") && !Active("WeiboShareButton"));
         Run("click FacebookShareButton");
@@ -44,7 +44,7 @@ public class SocialTests : LevelTest
         Assert.False(Reported("Facebook dialog"));
         Run("click FacebookShareButton");
         Assert.True(Reported("Facebook dialog stream.publish "));
-        Assert.True(Reported("caption=Tester has cleared level 3!"));
+        Assert.True(Reported("caption=Alice has cleared level 3!"));
     }
 
     [Fact]
