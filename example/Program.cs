@@ -1,8 +1,10 @@
 // The host's part: starts at "Intro" (or the scene named on the command line) and reads typed
 // commands, one a line, until "quit" or the end of input.
 using System;
+using System.Collections;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -51,10 +53,22 @@ public static class Commands
                     else slider.GetComponent<UISlider>().sliderValue = float.Parse(words[2], CultureInfo.InvariantCulture);
                 });
                 break;
+            case "send": Host.Frame(() => Send(words[1], words[2], words.Length > 3 ? words[3] : null)); break;
             case "show": Host.Output(rest.Length > 0 ? Show.Object(rest) : Show.Scene()); break;
             default: Host.Output("unknown command: " + line); break;
         }
         return true;
+    }
+
+    /// <summary>Sends the message by name, as GameObject.SendMessage does; a method returning IEnumerator starts as a coroutine.</summary>
+    static void Send(string name, string method, string value)
+    {
+        GameObject target = Find(name);
+        if (target == null) { Host.Output("no object named " + name); return; }
+        MonoBehaviour routine = target.GetComponents(typeof(MonoBehaviour)).OfType<MonoBehaviour>().FirstOrDefault(b =>
+            b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.ReturnType == typeof(IEnumerator));
+        if (routine != null) routine.StartCoroutine(method, value);
+        else target.SendMessage(method, value);
     }
 
     static Vector2 Point(string[] words)

@@ -217,6 +217,7 @@ public static class Scenes
         Make<BloodSplash>("BloodSplash").Textures = new Texture2D[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
 
         game.GUIController = Make<GUIController>("GUIController");
+        game.GUIController.ShowDebugInfo = Environment.GetEnvironmentVariable("SHOW_DEBUG_INFO") == "1";
         Interface(type, tutorial);
 
         GameObject root = Make("GameRoot");

@@ -47,7 +47,7 @@ public static class Show
         GameObject g = Commands.Find(name) ?? Host.Objects.FirstOrDefault(o => Commands.Named(o, name));
         if (g == null) return "no object named " + name;
         StringBuilder text = new StringBuilder(Path(g) + (g.activeInHierarchy ? " (active)" : " (inactive)") + " at " + g.transform.position);
-        foreach (Component c in g.GetComponents(typeof(Component)).Skip(1))
+        foreach (Component c in g.GetComponents(typeof(Component)))
         {
             text.Append("\n  " + c.GetType().Name);
             if (c is Behaviour && !((Behaviour)c).enabled) text.Append(" (disabled)");
@@ -57,6 +57,12 @@ public static class Show
             if (c is UIImageButton) text.Append(": " + ((UIImageButton)c).normalSprite);
             if (c is AudioSource) text.Append(": volume " + ((AudioSource)c).volume.ToString("F2") + (((AudioSource)c).isPlaying ? ", playing" : ""));
             if (c is Animation) text.Append(": " + ((Animation)c).playing);
+            if (c is Transform) text.Append(": local scale " + ((Transform)c).localScale);
+            if (c is UIButtonSound) text.Append(": volume " + ((UIButtonSound)c).volume.ToString("F2"));
+            if (c is Camera) text.Append(": field of view " + ((Camera)c).fieldOfView.ToString("F2"));
+            if (c is Rigidbody) text.Append(": velocity " + ((Rigidbody)c).velocity + ", angular velocity " + ((Rigidbody)c).angularVelocity);
+            if (c is GUITexture) text.Append(": alpha " + ((GUITexture)c).color.a.ToString("F2"));
+            if (c is Fade) text.Append(": drawn alpha " + GUI.color.a.ToString("F2"));
         }
         return text.ToString();
     }

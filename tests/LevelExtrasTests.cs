@@ -7,8 +7,9 @@ public class LevelExtrasTests : LevelTest
     [Fact]
     public void J30_Debug_timer_and_FPS_labels()
     {
+        System.Environment.SetEnvironmentVariable("SHOW_DEBUG_INFO", "1");
         Host.Start("Level 03");
-        Find<GUIController>("GUIController").ShowDebugInfo = true;
+        System.Environment.SetEnvironmentVariable("SHOW_DEBUG_INFO", null);
         Run("frames 1", "click StartLevelButton");
         Cruise(-500, 15);
         Run("frames 70");
