@@ -148,9 +148,9 @@ public class MenuTests : GameTest
     {
         GameController.Profile.SetLevelCoins(6, 2);
         GameController.Profile.SetLevelCompleted(6);
-        StartGameMenuController.ActionToPerformOnMenu = ActionToPerform.LaunchLevelSelectionTrainingMode;
         Host.Start("StartGameMenu");
-        Run("frames 2");
+        // The last click comes in the seventh frame, one with no physics step.
+        Run("frames 3", "click TrainingCampButton", "click TrainingCampButtonTwo", "click TrainingCampButtonThree", "click SelectLevelTrainingModeButton");
         Assert.Equal("07", Text("LevelInfo07/LevelNumber"));
         Assert.True(Find<UISlicedSprite>("LevelInfo07/Star2").enabled && !Find<UISlicedSprite>("LevelInfo07/Star3").enabled);
         Assert.False(Find<UISlicedSprite>("LevelInfo07/StarBlocked").enabled);

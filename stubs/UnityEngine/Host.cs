@@ -81,13 +81,13 @@ namespace UnityEngine
             for (int i = 0; i < count; i++) Frame();
         }
 
-        /// <summary>One frame; the input, if any, reaches the scripts after the new ones have started.</summary>
+        /// <summary>One frame; the input, if any, reaches the scripts after the new ones have started, and what it activates starts before its first update.</summary>
         public static void Frame(Action input = null)
         {
             FrameCount++;
             Time.BeginFrame();
             CallStarts();
-            if (input != null) input();
+            if (input != null) { input(); CallStarts(); }
             _fixedAccumulator += Time.deltaTime;
             while (Time.timeScale > 0 && _fixedAccumulator >= Time.fixedDeltaTime)
             {
