@@ -164,9 +164,9 @@ public class GameController : MonoBehaviour
 			StartCoroutine("LoadNextLevelAdditive");
 		}
 
-        // The camera and time-scale blend is frozen once the game is over, leaving whatever scale
-        // GameOver set.
-        if (_gameTimeState != GameTimeState.None && !IsGameOver)
+        // The camera and time-scale blend is frozen once the game is over and while time is stopped
+        // (pause, victory), leaving the zero scale in place; it goes on when time runs again.
+        if (_gameTimeState != GameTimeState.None && !IsGameOver && Time.timeScale > 0)
         {
             CalculateGameTime();
         }

@@ -271,6 +271,11 @@ public class LevelTests : LevelTest
         Assert.Equal(60f, camera.fov);
         Assert.Equal(5.25f, controller.xAxisOffset);
         Assert.Equal(8.892578f, camera.transform.position.y);
+        Game.IsPaused = false;
+        Run("key A", "frames 5", "click PauseButton", "frames 10");
+        Assert.Equal(0f, Time.timeScale);
+        Run("click ResumeButton", "frames 1");
+        Assert.InRange(Time.timeScale, 0.25f, 0.99f);
     }
 
     [Fact]
