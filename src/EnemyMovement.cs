@@ -72,6 +72,11 @@ public class EnemyMovement : MonoBehaviour
         _isWaitingForAnimation = true;
         yield return new WaitForSeconds(0.4F);
         _isWaitingForAnimation = false;
+        // An enemy stopped during the turn stays stopped.
+        if (this._enemyState != EnemyState.Turning)
+        {
+            yield break;
+        }
         this._enemyState = EnemyState.Running;
         this._animation.Play("run");
     }
@@ -80,9 +85,8 @@ public class EnemyMovement : MonoBehaviour
     {
         // The parent is moved so the whole enemy rig moves together.
         float x = this.transform.parent.position.x;
-        // The speed is 10 units per second, scaled by the fixed step. Running from Update makes
-        // the real speed depend on the frame rate.
-        x += 10f * Time.fixedDeltaTime * Time.timeScale;
+        // The speed is 10 units per second of game time, whatever the frame rate.
+        x += 10f * Time.deltaTime;
         Vector3 newPosition = new Vector3(x, this.transform.parent.position.y, this.transform.parent.position.z);
         this.transform.parent.position = newPosition;
     }

@@ -213,6 +213,19 @@ public class LevelTests : LevelTest
         Run("frames 40");
         Assert.Equal("run", Find<Animation>("SideEnemy/Enemy").playing);
         Assert.True(Find("SideEnemy").transform.position.x > x);
+        x = Find("SideEnemy").transform.position.x;
+        Run("frames 60");
+        Assert.Equal(x + 10, Find("SideEnemy").transform.position.x, 3);
+
+        Play("Level 03");
+        Cruise(0.5f, 15);
+        Body.velocity = Vector3.zero;
+        Run("frames 610");
+        Assert.Equal("turn", Find<Animation>("SideEnemy/Enemy").playing);
+        Find<EnemyMovement>("SideEnemy/Enemy").StopRunning();
+        Run("frames 40");
+        Assert.Equal("turn", Find<Animation>("SideEnemy/Enemy").playing);
+        Assert.Equal(20f, Find("SideEnemy").transform.position.x);
     }
 
     [Fact]
