@@ -175,7 +175,7 @@ public class GameController : MonoBehaviour
         // of that wait; each one only sets the same two flags.
         if (!FirstTimeSoundGuillotine && !PlayGuillotineSoundNow)
         {
-            StartCoroutine("SoundGuillotineRoutine", 0.4);
+            StartCoroutine("SoundGuillotineRoutine", 0.4f);
         }
 
         if (PlayGuillotineSoundNow)
