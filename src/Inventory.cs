@@ -72,8 +72,7 @@ public class Inventory
 
             try
             {
-                // An unknown name is logged and stored as ItemID.None. A second bad id then hits
-                // Add with a duplicate key, which throws.
+                // An unknown name is logged and stored as ItemID.None; a later bad id replaces it.
                 itemID = (ItemID)Enum.Parse(typeof(ItemID), idValue[0]);
             }
             catch (Exception)
@@ -90,7 +89,7 @@ public class Inventory
             }
             else
             {
-                _items.Add(itemID, itemValue);
+                _items[itemID] = itemValue;
             }
         }
 

@@ -123,7 +123,7 @@ public class SavedDataTests : LevelTest
     [Fact]
     public void J38_Inventory_parses_saves_adds_removes_and_resets()
     {
-        PlayerPrefs.SetString("DP_3_Inventory", "InventoryObject2=4|bad|InventoryObject3=x|Unknown=2");
+        PlayerPrefs.SetString("DP_3_Inventory", "InventoryObject2=4|bad|InventoryObject3=x|Lost=5|Unknown=2");
         Inventory inventory = new Inventory("DP_3_");
         Assert.Equal(4, inventory.GetItemCount(ItemID.InventoryObject2));
         Assert.Equal(0, inventory.GetItemCount(ItemID.InventoryObject3));
