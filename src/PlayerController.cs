@@ -70,7 +70,7 @@ public class PlayerController : MonoBehaviour, IPlayerAttributesOwner {
         if ( !Input.GetButton( "Jump" ) && ntouches <= 0 ) {
             // With no input FlyingSpeed ends up between MinThrust+Accel and MaxThrust+Accel, with
             // the defaults 15 to 35, whatever it had grown to while held.
-            FlyingSpeed = Accel + Mathf.Clamp( FlyingSpeed, MinThrust, MaxThrust + Accel );
+            FlyingSpeed = Accel + Mathf.Clamp( FlyingSpeed, MinThrust, MaxThrust );
         }
 
         // Invert gravity
