@@ -36,9 +36,10 @@ public class WeiboManagerAndroid
         string Status = Activity.Call<string>("GetStatus");
         // Keeps polling every half second while the host returns null, empty or "NotExecuted", and
         // stops once the accumulated time reaches 30.
+        _accumulatedTime = 0;
         while((Status == null || Status == string.Empty || Status == "NotExecuted") && _accumulatedTime < 30.0f)
         {
-            _accumulatedTime += Time.deltaTime;
+            _accumulatedTime += 0.5f;
             yield return new WaitForSeconds(0.5f);
             Status = Activity.Call<string>("GetStatus");
         }
