@@ -50,22 +50,22 @@ public class DownloadWallpaperController : MonoBehaviour {
 						File.Delete(FilePath);
 					}
 					
-					// Open a standard FileStream to save the file
-					FileStream iamgeFileStream = File.Create(FilePath);	
-
-					// Copy the TextureToDownloads databytes into the file
-					// loop all the files bytes into the fileStrem
-					byte[] byteData = TextureToDownload.EncodeToPNG();
-
-					// Bytes are written one at a time; a failure before Close leaves the stream
-					// open until it is collected.
-					for (int i = 0; i < byteData.Length; i++)
+					// Open a standard FileStream to save the file; it is closed even when a write fails
+					using (FileStream iamgeFileStream = File.Create(FilePath))
 					{
-						iamgeFileStream.WriteByte(byteData[i]);
+						// Copy the TextureToDownloads databytes into the file
+						// loop all the files bytes into the fileStrem
+						byte[] byteData = TextureToDownload.EncodeToPNG();
+
+						// Bytes are written one at a time.
+						for (int i = 0; i < byteData.Length; i++)
+						{
+							iamgeFileStream.WriteByte(byteData[i]);
+						}
+						
+						// Saving completed, close the filestream...
+						iamgeFileStream.Close(); 
 					}
-					
-					// Saving completed, close the filestream...
-					iamgeFileStream.Close(); 
 					
 					Debug.Log("Saved");
 					Debug.Log("Filename: "+FilePath);
