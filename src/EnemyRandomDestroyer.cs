@@ -15,11 +15,8 @@ public class EnemyRandomDestroyer : MonoBehaviour  {
                 return;
             }
 
-            // The seed comes from the clock, so enemies started within the same tick roll the same
-            // number.
-            System.Random rand = new System.Random((int)System.DateTime.Now.Ticks);
-
-            int number = rand.Next(0,100);
+            // One engine generator serves every enemy, so enemies started together roll apart.
+            int number = Random.Range(0,100);
             // Values 0 to 99 mod 3 give 0 on 34 of 100 results, so about one in three side enemies
             // is removed.
             number %= 3;
