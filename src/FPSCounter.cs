@@ -16,10 +16,9 @@ public class FPSCounter : MonoBehaviour {
     }
 
     void Update() {
-        timeleft -= Time.deltaTime;
-        // Sums instantaneous rates scaled by timeScale, so the shown value drops when the game is
-        // slowed or paused.
-        accum += Time.timeScale / Time.deltaTime;
+        timeleft -= Time.unscaledDeltaTime;
+        // Sums the real per-frame rates, so neither slow motion nor a pause changes the count.
+        accum += 1.0F / Time.unscaledDeltaTime;
         ++frames;
 
         if ( timeleft <= 0.0 ) {

@@ -17,6 +17,7 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float time { get; private set; }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : _deltaTime; } }
+        public static float unscaledDeltaTime { get { return FrameTime; } }
 
         internal static void BeginFrame()
         {
