@@ -32,12 +32,20 @@ public class SocialManager : MonoBehaviour {
 		}
 	}
 	
+	void customRequestReceived( object result )
+	{
+		ResultLogger.logObject( result );
+	}
+	
 	void Start () {
-		FacebookManager.customRequestReceivedEvent += ( result ) => {
-			ResultLogger.logObject( result );
-		};
+		FacebookManager.customRequestReceivedEvent += customRequestReceived;
 		
 		Application.CaptureScreenshot( screenshotFilename );
+	}
+	
+	void OnDestroy () {
+		// The event is static, so the handler goes with this object.
+		FacebookManager.customRequestReceivedEvent -= customRequestReceived;
 	}
 
 	public void FacebookLogout(){

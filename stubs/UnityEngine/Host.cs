@@ -228,7 +228,11 @@ namespace UnityEngine
             foreach (GameObject part in subtree)
             {
                 part.destroyed = true;
-                foreach (Component c in part.components) c.destroyed = true;
+                foreach (Component c in part.components)
+                {
+                    if (c.awoken) Send(c, "OnDestroy");
+                    c.destroyed = true;
+                }
                 _objects.Remove(part);
             }
         }
