@@ -37,12 +37,11 @@ public class GesturesController : MonoBehaviour
     void FingerGestures_OnFingerDragBegin(int fingerIndex, Vector2 fingerPos, Vector2 startPos)
     {
         GameObject obj = PickObject(startPos);
-        // The start position is recorded for every finger, even ones that do not hit this object,
-        // so a second touch can disturb the delta.
-        fingerStartPos = startPos.x;
 
         if(obj == this.transform.gameObject)
         {
+            // Only the dragging finger's position is recorded, so another touch leaves it alone.
+            fingerStartPos = startPos.x;
             dragFingerIndex = fingerIndex;
         }
     }
@@ -52,13 +51,13 @@ public class GesturesController : MonoBehaviour
 
     void FingerGestures_OnFingerDragMove(int fingerIndex, Vector2 fingerPos, Vector2 delta)
     {
-        // The delta is taken against the last move position, so each event shifts the object by
-        // the finger's movement since the previous event.
-        float delta2 = fingerPos.x - fingerStartPos;
-        fingerStartPos = fingerPos.x;
-
         if (fingerIndex == dragFingerIndex)
         {
+            // The delta is taken against the last move position, so each event shifts the object
+            // by the finger's movement since the previous event.
+            float delta2 = fingerPos.x - fingerStartPos;
+            fingerStartPos = fingerPos.x;
+
             // DenyLeftDrag blocks movement to the left (negative delta), and DenyRightDrag blocks
             // movement to the right.
             if(!DenyRightDrag && delta2 > 0)
