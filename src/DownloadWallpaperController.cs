@@ -108,8 +108,7 @@ public class DownloadWallpaperController : MonoBehaviour {
 	
 	void CreateImagesDirectory(string path)
 	{
-		// The check uses path/images/, but CreateSubdirectory creates images inside that
-		// directory, giving images/images.
+		// Creates path/images/ unless it is already there.
 		string dir = path + "images/";
 
 		if(Directory.Exists(dir))
@@ -117,7 +116,7 @@ public class DownloadWallpaperController : MonoBehaviour {
 			return;
 		}
 
-		DirectoryInfo dirInfo = new DirectoryInfo(dir);
+		DirectoryInfo dirInfo = new DirectoryInfo(path);
 		dirInfo.CreateSubdirectory("images");
 	}
 }
