@@ -120,8 +120,8 @@ public class ExtrasMenuController : MonoBehaviour
     private void HideAll()
     {
         // HideAll needs both panels; a missing ExtrasPanel leaves a null field, so this throws.
-        GUIUtils.HidePanel2(_extrasPanel.gameObject);
-        GUIUtils.HidePanel2(_wallpapersPanel.gameObject);
+        GUIUtils.DeactivatePanel(_extrasPanel.gameObject);
+        GUIUtils.DeactivatePanel(_wallpapersPanel.gameObject);
     }
 
     private void ShowMainMenu()
@@ -138,7 +138,7 @@ public class ExtrasMenuController : MonoBehaviour
     private void ShowExtrasMenu()
     {
         HideAll();
-        GUIUtils.ShowPanel2(_extrasPanel.gameObject);
+        GUIUtils.ActivatePanel(_extrasPanel.gameObject);
 
         bool isChineseSimplified = PlayerPrefs.GetString("Language") == "ChineseSimplified";
 
@@ -150,7 +150,7 @@ public class ExtrasMenuController : MonoBehaviour
     private void ShowWallpapersMenu()
     {
         HideAll();
-        GUIUtils.ShowPanel2(_wallpapersPanel.gameObject);
+        GUIUtils.ActivatePanel(_wallpapersPanel.gameObject);
     }
 
     private void PlayMovieTrailer()

@@ -21,13 +21,13 @@ public class GUIUtils {
         panel.enabled = false;
     }
 
-    public static void HidePanel2(UnityEngine.GameObject gameObj)
+    public static void DeactivatePanel(UnityEngine.GameObject gameObj)
     {
         // Calls SetActive( false ) recursively on the GameObject and all its children.        
         NGUITools.SetActive(gameObj, false);
     }
 
-    public static void ShowPanel2(UnityEngine.GameObject gameObj)
+    public static void ActivatePanel(UnityEngine.GameObject gameObj)
     {
         // Calls SetActive( true ) recursively on the GameObject and all its children.        
         NGUITools.SetActive(gameObj, true);

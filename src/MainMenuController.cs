@@ -208,13 +208,13 @@ public class MainMenuController : MonoBehaviour {
 	
 	private void HideAll()
 	{
-		GUIUtils.HidePanel2(this._mainMenuPanel.gameObject);
+		GUIUtils.DeactivatePanel(this._mainMenuPanel.gameObject);
 	}
 	
 	private void ShowMainMenu()
 	{	
 		HideAll();
-		GUIUtils.ShowPanel2(this._mainMenuPanel.gameObject);
+		GUIUtils.ActivatePanel(this._mainMenuPanel.gameObject);
 		this._mainMenuRightAlign.gameObject.SetActiveRecursively(true);
 		this._settingsWindow.gameObject.SetActiveRecursively(false);
 		this._legalsWindow.gameObject.SetActiveRecursively(false);

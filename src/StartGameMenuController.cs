@@ -319,15 +319,15 @@ public class StartGameMenuController : MonoBehaviour
 	{        
 		// Requires the mode panel to exist; unlike Start, this dereferences it without a null
 		// check.
-		GUIUtils.HidePanel2( _selectGameModeMenuPanel.gameObject );
+		GUIUtils.DeactivatePanel( _selectGameModeMenuPanel.gameObject );
 
-		GUIUtils.HidePanel2( _infoPanelTrainingMode.gameObject );
-        GUIUtils.HidePanel2(_infoPanelTrainingModeTwo.gameObject);
-        GUIUtils.HidePanel2(_infoPanelTrainingModeThree.gameObject);
-		GUIUtils.HidePanel2( _infoPanelChallengelMode.gameObject );
-        GUIUtils.HidePanel2(_infoPanelChallengelModeTwo.gameObject);
+		GUIUtils.DeactivatePanel( _infoPanelTrainingMode.gameObject );
+        GUIUtils.DeactivatePanel(_infoPanelTrainingModeTwo.gameObject);
+        GUIUtils.DeactivatePanel(_infoPanelTrainingModeThree.gameObject);
+		GUIUtils.DeactivatePanel( _infoPanelChallengelMode.gameObject );
+        GUIUtils.DeactivatePanel(_infoPanelChallengelModeTwo.gameObject);
 
-        GUIUtils.HidePanel2(_selectLevelTrainingMode.gameObject);
+        GUIUtils.DeactivatePanel(_selectLevelTrainingMode.gameObject);
 	}
 	
 	/// <summary>
@@ -349,7 +349,7 @@ public class StartGameMenuController : MonoBehaviour
 	void ShowSelectGameModeMenu()
 	{        
         HideAll();
-        GUIUtils.ShowPanel2( _selectGameModeMenuPanel.gameObject );
+        GUIUtils.ActivatePanel( _selectGameModeMenuPanel.gameObject );
 	}
 
     /// <summary>
@@ -358,7 +358,7 @@ public class StartGameMenuController : MonoBehaviour
     void ShowInfoTrainingMode()
     {
         HideAll();
-        GUIUtils.ShowPanel2(_infoPanelTrainingMode.gameObject);
+        GUIUtils.ActivatePanel(_infoPanelTrainingMode.gameObject);
     }
 
     /// <summary>
@@ -367,7 +367,7 @@ public class StartGameMenuController : MonoBehaviour
     void ShowInfoTrainingModeTwo()
     {
         HideAll();
-        GUIUtils.ShowPanel2(_infoPanelTrainingModeTwo.gameObject);
+        GUIUtils.ActivatePanel(_infoPanelTrainingModeTwo.gameObject);
     }
 
     /// <summary>
@@ -376,7 +376,7 @@ public class StartGameMenuController : MonoBehaviour
     void ShowInfoTrainingModeThree()
     {
         HideAll();
-        GUIUtils.ShowPanel2(_infoPanelTrainingModeThree.gameObject);
+        GUIUtils.ActivatePanel(_infoPanelTrainingModeThree.gameObject);
     }
 	
 	/// <summary>
@@ -385,7 +385,7 @@ public class StartGameMenuController : MonoBehaviour
 	void ShowInfoChallengeMode()
 	{
         HideAll();
-		GUIUtils.ShowPanel2( _infoPanelChallengelMode.gameObject );
+		GUIUtils.ActivatePanel( _infoPanelChallengelMode.gameObject );
 	}
 
     /// <summary>
@@ -394,7 +394,7 @@ public class StartGameMenuController : MonoBehaviour
     void ShowInfoChallengeModeTwo()
     {
         HideAll();
-        GUIUtils.ShowPanel2(_infoPanelChallengelModeTwo.gameObject);
+        GUIUtils.ActivatePanel(_infoPanelChallengelModeTwo.gameObject);
     }
 
     /// <summary>
@@ -403,7 +403,7 @@ public class StartGameMenuController : MonoBehaviour
     void ShowLevelSeleccionTrainingMode()
     {
         HideAll();
-        GUIUtils.ShowPanel2(_selectLevelTrainingMode.gameObject);
+        GUIUtils.ActivatePanel(_selectLevelTrainingMode.gameObject);
     }
 
 	/// <summary>

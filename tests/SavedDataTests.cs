@@ -203,9 +203,9 @@ public class SavedDataTests : LevelTest
         Assert.True(pause.enabled && pause.transform.position.y == 0);
         GUIUtils.HidePanel(pause);
         Assert.True(!pause.enabled && pause.transform.position.y == -2000);
-        GUIUtils.HidePanel2(pause.gameObject);
+        GUIUtils.DeactivatePanel(pause.gameObject);
         Assert.False(Active("ResumeButton"));
-        GUIUtils.ShowPanel2(pause.gameObject);
+        GUIUtils.ActivatePanel(pause.gameObject);
         Assert.True(Active("ResumeButton"));
     }
 }
