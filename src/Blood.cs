@@ -2,16 +2,16 @@ using UnityEngine;
 
 public class BloodDestroyer : MonoBehaviour
 {
-    public float alve = 0.0025f;
+    public float alphaVelocity = 0.0025f;
 
 	void Update () 
     {
-	    // Alpha drops by alve each frame, so fade time depends on frame rate; at 0.0025 per frame
-	    // from full alpha it takes 400 frames, about 6.7 seconds at 60 fps.
+	    // Alpha drops by alphaVelocity each frame, so fade time depends on frame rate; at 0.0025
+	    // per frame from full alpha it takes 400 frames, about 6.7 seconds at 60 fps.
 	    if(guiTexture.color.a > 0)
         {
             Color tmp = guiTexture.color;
-            tmp.a = guiTexture.color.a - alve;
+            tmp.a = guiTexture.color.a - alphaVelocity;
             guiTexture.color = tmp;
         }
         else
@@ -48,7 +48,7 @@ public class BloodSplash : MonoBehaviour
 
             go.AddComponent<BloodDestroyer>();
             BloodDestroyer bd = go.GetComponent<BloodDestroyer>();
-            bd.alve = alphaVelocity;
+            bd.alphaVelocity = alphaVelocity;
         }
     }
 }

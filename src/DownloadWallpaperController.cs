@@ -51,7 +51,7 @@ public class DownloadWallpaperController : MonoBehaviour {
 					}
 					
 					// Open a standard FileStream to save the file; it is closed even when a write fails
-					using (FileStream iamgeFileStream = File.Create(FilePath))
+					using (FileStream imageFileStream = File.Create(FilePath))
 					{
 						// Copy the TextureToDownloads databytes into the file
 						// loop all the files bytes into the fileStrem
@@ -60,11 +60,11 @@ public class DownloadWallpaperController : MonoBehaviour {
 						// Bytes are written one at a time.
 						for (int i = 0; i < byteData.Length; i++)
 						{
-							iamgeFileStream.WriteByte(byteData[i]);
+							imageFileStream.WriteByte(byteData[i]);
 						}
 						
 						// Saving completed, close the filestream...
-						iamgeFileStream.Close(); 
+						imageFileStream.Close(); 
 					}
 					
 					Debug.Log("Saved");

@@ -42,23 +42,23 @@ public class ExtrasMenuController : MonoBehaviour
 
     private void LoadSoundAndMusicSettingsFromProfile()
     {
-        var objects = FindSceneObjectsOfType(typeof(UIButtonSound));
+        var buttonSounds = FindSceneObjectsOfType(typeof(UIButtonSound));
 
         // Every button sound and every AudioSource except the music uses the effects volume; the
         // music uses the music volume.
-        if (objects != null && objects.Length > 0)
+        if (buttonSounds != null && buttonSounds.Length > 0)
         {
-            foreach (UIButtonSound o in objects)
+            foreach (UIButtonSound o in buttonSounds)
             {
                 o.volume = GameController.Profile.SoundFxVolume;
             }
         }
 
-        var objects2 = FindSceneObjectsOfType(typeof(AudioSource));
+        var audioSources = FindSceneObjectsOfType(typeof(AudioSource));
 
-        if (objects2 != null && objects2.Length > 0)
+        if (audioSources != null && audioSources.Length > 0)
         {
-            foreach (AudioSource o in objects2)
+            foreach (AudioSource o in audioSources)
             {
                 if (o.name != "Background Music")
                 {

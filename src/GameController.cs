@@ -672,7 +672,7 @@ public class GameController : MonoBehaviour
     {
         Application.backgroundLoadingPriority = ThreadPriority.BelowNormal;
 
-        GameObject gameroot = null;
+        GameObject newGameRoot = null;
         GameObject currentGameRoot = GameObject.Find("GameRoot");
 
         AsyncOperation async = Application.LoadLevelAdditiveAsync("ALevel " + (CurrentLevel + 2).ToString("00"));
@@ -684,17 +684,17 @@ public class GameController : MonoBehaviour
         {
             // Any root other as the one present before the load counts as the new one; if several
             // exist, the last one found wins.
-            if (obj != currentGameRoot) gameroot = obj;
+            if (obj != currentGameRoot) newGameRoot = obj;
         }
 
-        if (gameroot != null)
+        if (newGameRoot != null)
         {
             float newXPosition = PlayerController.gameObject.transform.position.x;
             // Places the new root on the next multiple of 100 after the player's rounded position.
             // Example: x = 240 rounds to 2, giving 300.
             newXPosition = (Mathf.RoundToInt(newXPosition / 100) + 1) * 100;
 
-            gameroot.transform.Translate(new Vector3(newXPosition, 0, 0));
+            newGameRoot.transform.Translate(new Vector3(newXPosition, 0, 0));
         }
 
         yield return new WaitForSeconds(3);

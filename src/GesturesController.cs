@@ -55,21 +55,21 @@ public class GesturesController : MonoBehaviour
         {
             // The delta is taken against the last move position, so each event shifts the object
             // by the finger's movement since the previous event.
-            float delta2 = fingerPos.x - fingerStartPos;
+            float moveDelta = fingerPos.x - fingerStartPos;
             fingerStartPos = fingerPos.x;
 
             // DenyLeftDrag blocks movement to the left (negative delta), and DenyRightDrag blocks
             // movement to the right.
-            if(!DenyRightDrag && delta2 > 0)
+            if(!DenyRightDrag && moveDelta > 0)
             {
-                this.transform.localPosition = new Vector3(this.transform.localPosition.x + delta2,
+                this.transform.localPosition = new Vector3(this.transform.localPosition.x + moveDelta,
                                                            this.transform.localPosition.y,
                                                            this.transform.localPosition.z);
             }
 
-            if(!DenyLeftDrag && delta2 < 0)
+            if(!DenyLeftDrag && moveDelta < 0)
             {
-                this.transform.localPosition = new Vector3(this.transform.localPosition.x + delta2,
+                this.transform.localPosition = new Vector3(this.transform.localPosition.x + moveDelta,
                                                            this.transform.localPosition.y,
                                                            this.transform.localPosition.z);
             }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class MainMenuButtonController : MonoBehaviour {
 
 	private MainMenuController _controller;
-	private StartGameMenuController _startGamecontroller;
+	private StartGameMenuController _startGameController;
 	private ExtrasMenuController _extrasMenuController;
 	// Use this for initialization
 	void Start () {
@@ -11,11 +11,11 @@ public class MainMenuButtonController : MonoBehaviour {
 		_controller = (MainMenuController)FindObjectOfType(typeof(MainMenuController));
 		if(_controller == null)
 		{
-			_startGamecontroller = (StartGameMenuController)FindObjectOfType(typeof(StartGameMenuController));
+			_startGameController = (StartGameMenuController)FindObjectOfType(typeof(StartGameMenuController));
 		}
 		// This is also null when the main menu controller was found, so the extras lookup runs
 		// there too.
-		if(_startGamecontroller == null)
+		if(_startGameController == null)
 		{
 			_extrasMenuController = (ExtrasMenuController)FindObjectOfType(typeof(ExtrasMenuController));
 		}
@@ -27,9 +27,9 @@ public class MainMenuButtonController : MonoBehaviour {
 		{
 			_controller.ButtonPressed(gameObject);	
 		}
-		else if(_startGamecontroller != null)
+		else if(_startGameController != null)
 		{
-			_startGamecontroller.ButtonPressed(gameObject);
+			_startGameController.ButtonPressed(gameObject);
 		}
 		else
 		{

@@ -77,9 +77,9 @@ public class MainMenuController : MonoBehaviour {
 		{
 			// The current activity must define CloseApplication, taking localized title, message,
 			// yes and no texts.
-			using(AndroidJavaClass obj = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using(AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 			{
-				AndroidJavaObject activity = obj.GetStatic<AndroidJavaObject>("currentActivity");
+				AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 				activity.Call("CloseApplication", new object[4] { 
 					Localization.instance.Get("TitleExitTest"),
 					Localization.instance.Get("MessageExitTest"),
@@ -94,9 +94,9 @@ public class MainMenuController : MonoBehaviour {
 	{
 		if(Application.platform == RuntimePlatform.Android)
 		{
-			using(AndroidJavaClass obj = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using(AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 			{
-				AndroidJavaObject activity = obj.GetStatic<AndroidJavaObject>("currentActivity");
+				AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 				return activity.Call<string>("GetCurrentLanguage", new object[0]);
 			}
 		}

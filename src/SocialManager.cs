@@ -20,8 +20,8 @@ public class SocialManager : MonoBehaviour {
 		if( error != null ) {
 			
 			
-			bool	GoogleNotValideSessionTimeOut = FacebookAndroid.isSessionValid();
-			if( GoogleNotValideSessionTimeOut )
+			bool	isSessionValid = FacebookAndroid.isSessionValid();
+			if( isSessionValid )
 			{
 				Debug.Log("error");
 				
@@ -62,14 +62,14 @@ public class SocialManager : MonoBehaviour {
 	public void FacebookLogin()
 	{
 		FacebookAndroid.init(ApplicationID);
-		bool	isSessionValideNow = FacebookAndroid.isSessionValid();
+		bool	isSessionValidNow = FacebookAndroid.isSessionValid();
 		
 		
-		Debug.Log("Facebook is session valid: "+ isSessionValideNow );
+		Debug.Log("Facebook is session valid: "+ isSessionValidNow );
 		
 		// Login is only requested when no valid session exists, and it asks for the email
 		// permission.
-		if(!isSessionValideNow)
+		if(!isSessionValidNow)
 		{
 			string[] permissions = new string[] { "email" };
 			FacebookAndroid.loginWithRequestedPermissions( permissions );	
@@ -136,17 +136,17 @@ public class SocialManager : MonoBehaviour {
                 }
 				
 				// This fallback is saved when the response has no name field.
-				string USERNAME = "The user";
+				string userName = "The user";
 				// convert the object into our required Hashtable
     	 		 System.Collections.Hashtable hash = obj as System.Collections.Hashtable;
 				
 				 if(hash["name"] != null)
     			{
-					USERNAME = hash["name"].ToString();
+					userName = hash["name"].ToString();
  				}
 				
 				
-				PlayerProfile.Current.UserNameFacebook = USERNAME ;
+				PlayerProfile.Current.UserNameFacebook = userName ;
 				PlayerProfile.Current.Save();
 			});  
 		

@@ -10,8 +10,8 @@ public class StartGameMenuController : MonoBehaviour
 	UIAnchor _infoPanelTrainingMode;
     UIAnchor _infoPanelTrainingModeTwo;
     UIAnchor _infoPanelTrainingModeThree;
-    UIAnchor _infoPanelChallengelMode;
-    UIAnchor _infoPanelChallengelModeTwo;
+    UIAnchor _infoPanelChallengeMode;
+    UIAnchor _infoPanelChallengeModeTwo;
 
     UIAnchor _selectLevelTrainingMode;
 
@@ -112,8 +112,8 @@ public class StartGameMenuController : MonoBehaviour
         _infoPanelTrainingModeTwo = GameObject.Find("InfoPanelTrainingModeTwo").GetComponent<UIAnchor>();
         _infoPanelTrainingModeThree = GameObject.Find("InfoPanelTrainingModeThree").GetComponent<UIAnchor>();
 
-        _infoPanelChallengelMode = GameObject.Find("InfoPanelChallengeMode").GetComponent<UIAnchor>();
-        _infoPanelChallengelModeTwo = GameObject.Find("InfoPanelChallengeModeTwo").GetComponent<UIAnchor>();
+        _infoPanelChallengeMode = GameObject.Find("InfoPanelChallengeMode").GetComponent<UIAnchor>();
+        _infoPanelChallengeModeTwo = GameObject.Find("InfoPanelChallengeModeTwo").GetComponent<UIAnchor>();
         
         _selectLevelTrainingMode = GameObject.Find("SelectLevelTrainingMode").GetComponent<UIAnchor>();
 
@@ -127,7 +127,7 @@ public class StartGameMenuController : MonoBehaviour
         }
         else if (ActionToPerformOnMenu == ActionToPerform.LaunchLevelSelectionTrainingMode)
         {
-            ShowLevelSeleccionTrainingMode();
+            ShowLevelSelectionTrainingMode();
             ActionToPerformOnMenu = ActionToPerform.None;
         }
         else if (ActionToPerformOnMenu == ActionToPerform.LaunchChallengeIntroTwoMode)
@@ -257,7 +257,7 @@ public class StartGameMenuController : MonoBehaviour
                 break;
 
             case "SelectLevelTrainingModeButton":
-                ShowLevelSeleccionTrainingMode();
+                ShowLevelSelectionTrainingMode();
                 break;
 
             case "ReturnInfoTrainingModeButtonThree":
@@ -292,7 +292,7 @@ public class StartGameMenuController : MonoBehaviour
 				break;
 
             case "GoSelectLevelTrainingModeButton":
-                ShowLevelSeleccionTrainingMode();
+                ShowLevelSelectionTrainingMode();
                 break;
 
             case "CloseButton":
@@ -324,8 +324,8 @@ public class StartGameMenuController : MonoBehaviour
 		GUIUtils.DeactivatePanel( _infoPanelTrainingMode.gameObject );
         GUIUtils.DeactivatePanel(_infoPanelTrainingModeTwo.gameObject);
         GUIUtils.DeactivatePanel(_infoPanelTrainingModeThree.gameObject);
-		GUIUtils.DeactivatePanel( _infoPanelChallengelMode.gameObject );
-        GUIUtils.DeactivatePanel(_infoPanelChallengelModeTwo.gameObject);
+		GUIUtils.DeactivatePanel( _infoPanelChallengeMode.gameObject );
+        GUIUtils.DeactivatePanel(_infoPanelChallengeModeTwo.gameObject);
 
         GUIUtils.DeactivatePanel(_selectLevelTrainingMode.gameObject);
 	}
@@ -385,7 +385,7 @@ public class StartGameMenuController : MonoBehaviour
 	void ShowInfoChallengeMode()
 	{
         HideAll();
-		GUIUtils.ActivatePanel( _infoPanelChallengelMode.gameObject );
+		GUIUtils.ActivatePanel( _infoPanelChallengeMode.gameObject );
 	}
 
     /// <summary>
@@ -394,13 +394,13 @@ public class StartGameMenuController : MonoBehaviour
     void ShowInfoChallengeModeTwo()
     {
         HideAll();
-        GUIUtils.ActivatePanel(_infoPanelChallengelModeTwo.gameObject);
+        GUIUtils.ActivatePanel(_infoPanelChallengeModeTwo.gameObject);
     }
 
     /// <summary>
     /// Show level selection
     /// </summary>
-    void ShowLevelSeleccionTrainingMode()
+    void ShowLevelSelectionTrainingMode()
     {
         HideAll();
         GUIUtils.ActivatePanel(_selectLevelTrainingMode.gameObject);
@@ -450,12 +450,12 @@ public class StartGameMenuController : MonoBehaviour
             return "IntroTrainingThree";
         }
 
-        if (_infoPanelChallengelMode.gameObject.active)
+        if (_infoPanelChallengeMode.gameObject.active)
         {
             return "IntroChallengeOne";
         }
 
-        if (_infoPanelChallengelModeTwo.gameObject.active)
+        if (_infoPanelChallengeModeTwo.gameObject.active)
         {
             return "IntroChallengeTwo";
         }

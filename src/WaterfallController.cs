@@ -22,8 +22,8 @@ public class WaterfallController : MonoBehaviour
         {
             // GetComponentInChildren also returns the part's own Transform, so child 0 and child 1
             // are the part's first two children. Each part needs at least two.
-            Transform cellTransforms = t.GetComponentInChildren<Transform>();
-            Transform cell1 = cellTransforms.GetChild(1);
+            Transform partTransform = t.GetComponentInChildren<Transform>();
+            Transform cell1 = partTransform.GetChild(1);
 
             cell1.gameObject.SetActiveRecursively(false);
         }
@@ -40,9 +40,9 @@ public class WaterfallController : MonoBehaviour
 
     public void ActiveAnimation(int  index)
     {
-        Transform cellTransforms = WaterFallParts[index].GetComponentInChildren<Transform>();
-        Transform cell0 = cellTransforms.GetChild(0);
-        Transform cell1 = cellTransforms.GetChild(1);
+        Transform partTransform = WaterFallParts[index].GetComponentInChildren<Transform>();
+        Transform cell0 = partTransform.GetChild(0);
+        Transform cell1 = partTransform.GetChild(1);
 
         cell0.gameObject.SetActiveRecursively(false);
         cell1.gameObject.SetActiveRecursively(true);
@@ -51,7 +51,7 @@ public class WaterfallController : MonoBehaviour
         // full scale. Example: y = 9.5 with scale 10 gives a delta of 5, leaving 5.
         scaleDelta[index] = _playerController.transform.position.y * (LocalScaleZWaterfallPlane / 19f);
 
-        cellTransforms.localScale = new Vector3(cellTransforms.localScale.x, cellTransforms.localScale.y, LocalScaleZWaterfallPlane - scaleDelta[index]);
+        partTransform.localScale = new Vector3(partTransform.localScale.x, partTransform.localScale.y, LocalScaleZWaterfallPlane - scaleDelta[index]);
         // Aligns the active cell vertically with the hidden one so the swap does not jump.
         cell1.position = new Vector3(cell1.position.x, cell0.position.y, cell1.position.z);
     }
@@ -61,11 +61,11 @@ public class WaterfallController : MonoBehaviour
         // Restores the full plane length and swaps back to the idle cell.
         scaleDelta[index] = 0f;
 
-        Transform cellTransforms = WaterFallParts[index].GetComponentInChildren<Transform>();
-        Transform cell0 = cellTransforms.GetChild(0);
-        Transform cell1 = cellTransforms.GetChild(1);
+        Transform partTransform = WaterFallParts[index].GetComponentInChildren<Transform>();
+        Transform cell0 = partTransform.GetChild(0);
+        Transform cell1 = partTransform.GetChild(1);
 
-        cellTransforms.localScale = new Vector3(cellTransforms.localScale.x, cellTransforms.localScale.y, LocalScaleZWaterfallPlane);
+        partTransform.localScale = new Vector3(partTransform.localScale.x, partTransform.localScale.y, LocalScaleZWaterfallPlane);
         cell0.gameObject.SetActiveRecursively(true);
         cell1.gameObject.SetActiveRecursively(false);
     }
