@@ -76,9 +76,7 @@ public class DownloadWallpaperController : MonoBehaviour {
 				{
 					// Call UnityPlayer.currentActivity.GalleryRefresh()
 					// http://developer.android.com/reference/android/media/MediaScannerConnection.html#scanFile(android.content.Context, java.lang.String[], java.lang.String[], android.media.MediaScannerConnection.OnScanCompletedListener)
-					AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-					
-					using(AndroidJavaClass jc = UnityPlayer)
+					using(AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 					{
 						// Open up the jar file from unity
 						AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");

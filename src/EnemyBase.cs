@@ -82,7 +82,7 @@ public class EnemyBase : MonoBehaviour
             float distance = _playerController.gameObject.transform.position.x - gameObject.transform.position.x;
             if (distance >= 1)
             {
-                ((GameController)_gameController).Impact(new Collision());
+                _gameController.Impact(new Collision());
             }
         }
     }

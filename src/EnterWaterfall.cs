@@ -6,7 +6,7 @@ public class EnterWaterfall : MonoBehaviour
 	
 	private void Start()
 	{
-		_gameController = (GameObject.Find ("GameController") as GameObject).GetComponent<GameController>();
+		_gameController = GameObject.Find ("GameController").GetComponent<GameController>();
 	}
 	
 	private void Update()

@@ -8,7 +8,7 @@ public class EnterWaterfallPart : MonoBehaviour
 
     private void Start()
     {
-        _waterfallController = (GameObject.Find("Waterfall") as GameObject).GetComponent<WaterfallController>();
+        _waterfallController = GameObject.Find("Waterfall").GetComponent<WaterfallController>();
     }
 
     private void Update()

@@ -13,7 +13,7 @@ public class ExtrasMenuController : MonoBehaviour
         // Time is unpaused because this scene may open from a paused game.
         Time.timeScale = 1;
 
-        _extrasPanel = (GameObject.Find("ExtrasPanel")) != null ? GameObject.Find("ExtrasPanel").GetComponent<UIPanel>() : null;
+        _extrasPanel = GameObject.Find("ExtrasPanel") != null ? GameObject.Find("ExtrasPanel").GetComponent<UIPanel>() : null;
 
         // WallpapersPanel and Background Music must exist in the scene; without them Find returns
         // null and these lines throw.

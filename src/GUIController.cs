@@ -295,9 +295,9 @@ public class GUIController : MonoBehaviour {
 		}
 		
 		// This maps fuel to the slider's 0..1 range. For example, Fuel 30 with MaxFuel 120 gives
-		// 0.25. The casts avoid integer division, which would give 0. A MaxFuel of 0 gives
+		// 0.25. The cast avoids integer division, which would give 0. A MaxFuel of 0 gives
 		// Infinity or NaN.
-		_HUDFuelBar.sliderValue = ((float)_gameController.Fuel / (float)_gameController.MaxFuel * 1.0f);
+		_HUDFuelBar.sliderValue = (float)_gameController.Fuel / _gameController.MaxFuel;
 	}
 	
 	/// <summary>

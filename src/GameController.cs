@@ -92,7 +92,6 @@ public class GameController : MonoBehaviour
     void Start()
 	{
 		_cameraController = (CameraController) FindObjectOfType(typeof(CameraController));
-		_cameraController = (CameraController) FindObjectOfType(typeof(CameraController));
 
         _characterSoundFx = GameObject.Find("Character").GetComponent<AudioSource>();
 
@@ -214,12 +213,9 @@ public class GameController : MonoBehaviour
             }
 			else if(IsPaused)
 			{
-				if (IsPaused)
-				{
-					ResumeGame();
-				}
+				ResumeGame();
 			}
-			else if (!IsGameOver && !IsPaused && !IsMainObjectiveAchieved && !IsPaused)
+			else if (!IsGameOver && !IsPaused && !IsMainObjectiveAchieved)
 			{
 				PauseGame(0);
 			}
@@ -599,11 +595,9 @@ public class GameController : MonoBehaviour
 
 	public void SaveArcadeProgress()
 	{
-		int actualLevel = CurrentLevel;
-
-		if(actualLevel > Profile.LevelAchievedMasterMode)
+		if(CurrentLevel > Profile.LevelAchievedMasterMode)
 		{
-			Profile.LevelAchievedMasterMode = actualLevel;
+			Profile.LevelAchievedMasterMode = CurrentLevel;
 			Profile.Save();
 		}
 	}

@@ -123,11 +123,11 @@ public class MainMenuController : MonoBehaviour {
 		var audioSources = FindSceneObjectsOfType(typeof(AudioSource));
 		if (audioSources != null && audioSources.Length > 0)
 		{
-			foreach (var audioSource in audioSources)
+			foreach (AudioSource audioSource in audioSources)
 			{
 				if(audioSource.name != "Background Music")
 				{
-					((AudioSource)audioSource).volume = GameController.Profile.SoundFxVolume;
+					audioSource.volume = GameController.Profile.SoundFxVolume;
 				}
 			}
 		}

@@ -11,7 +11,7 @@ public class ObstacleBase : MonoBehaviour
     void Start()
     {
         _gameController = GameController.GetGameController();
-        _audioSource = (transform.gameObject.GetComponent<AudioSource>());
+        _audioSource = transform.gameObject.GetComponent<AudioSource>();
     }
 
     void Update()

@@ -78,14 +78,14 @@ public class PlayerAttributes {
 
     public int GetAttribute( PlayerAttributeID id, int defValue ) {
         // Indices at or past LastElement return the default instead of throwing.
-        if ( (int)id >= (int)PlayerAttributeID.LastElement ) {
+        if ( id >= PlayerAttributeID.LastElement ) {
             return defValue;
         }
         return _attributes[(int)id];
     }
 
     public void SetAttribute( PlayerAttributeID id, int value ) {
-        if ( (int)id >= (int)PlayerAttributeID.LastElement ) {
+        if ( id >= PlayerAttributeID.LastElement ) {
             return;
         }
         _attributes[(int)id] = value;

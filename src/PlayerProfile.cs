@@ -393,7 +393,7 @@ public class PlayerProfile : IPlayerProfile {
         }
     }
     public bool WasHintShown( string id ) {
-        return PlayerPrefs.GetInt(string.Format("{0}Hint_{1}", _profilePrefix, id), 0) == 1 ? true : false;
+        return PlayerPrefs.GetInt(string.Format("{0}Hint_{1}", _profilePrefix, id), 0) == 1;
     }
 
     public void SetHintShown( string id, bool shown ) {

@@ -49,7 +49,7 @@ public class ShareToFacebookController : MonoBehaviour {
 	{
 		string message = Localization.instance.Get("PostMessage");
 		// Needs a SocialManager on this same object.
-		SocialManager manager = (SocialManager)GetComponent<SocialManager>();
+		SocialManager manager = GetComponent<SocialManager>();
 		SocialManager.FacebookSaveUserName();
 		// {0} is the Facebook user name and {1} the one-based level, e.g. CurrentLevel 4 posts
 		// level 5.

@@ -79,11 +79,7 @@ public class SocialManager : MonoBehaviour {
 	public bool FacebookCheckAndAskPermissions()
 	{
 		
-		bool StatePermissions = false;
-		
-		StatePermissions = true;
-		
-		return StatePermissions;
+		return true;
 	}
 	
 	public void FacebookPostMessage(string message){

@@ -40,10 +40,7 @@ public class VolumeSliderController : MonoBehaviour
 
     void OnValueChangeSound(float val)
     {
-        // UIButtonSound is a MonoBehaviour, so creating it with new gives only its type for the
-        // search.
-        UIButtonSound buttonSound = new UIButtonSound();
-        Object[] objBS = FindSceneObjectsOfType(buttonSound.GetType());
+        Object[] objBS = FindSceneObjectsOfType(typeof(UIButtonSound));
         if (objBS != null && objBS.Length > 0)
         {
             foreach (UIButtonSound bs in objBS)

@@ -28,7 +28,7 @@ public class WaterfallController : MonoBehaviour
             cell1.gameObject.SetActiveRecursively(false);
         }
 
-        _playerController = (GameObject.Find("Player") as GameObject);
+        _playerController = GameObject.Find("Player");
     }
 
     private void Update()
