@@ -20,8 +20,8 @@ public class EnemySensor : MonoBehaviour {
         if (_parentEnemy.IsMainObjective)
         {
             // The camera slows only near the main objective, and it resumes on exit with the same
-            // 5 value.
-            _gameController.SlowDownCamera(true, 5f);
+            // duration.
+            _gameController.SlowDownCamera(true, GameController.DefaultTimeToSlowDownOrRestore);
         }
 	}
 	
@@ -29,7 +29,7 @@ public class EnemySensor : MonoBehaviour {
     {
         if (_parentEnemy.IsMainObjective)
         {
-            _gameController.SlowDownCamera(false, 5f);
+            _gameController.SlowDownCamera(false, GameController.DefaultTimeToSlowDownOrRestore);
         }
 	}
 }

@@ -243,45 +243,45 @@ public class GameController : MonoBehaviour
 		
 		if(_gameTimeState == GameTimeState.Restoring)
 		{
-            _cameraController.camera.fov = Mathf.Lerp(_cameraController.camera.fov, 60, t);
-            _cameraController.xAxisOffset = Mathf.Lerp(_cameraController.xAxisOffset, 5.25f, t);
+            _cameraController.camera.fov = Mathf.Lerp(_cameraController.camera.fov, CameraController.FOVDefault, t);
+            _cameraController.xAxisOffset = Mathf.Lerp(_cameraController.xAxisOffset, CameraController.XAxisOffsetDefault, t);
 
-            float newYPosition = Mathf.Lerp(_cameraController.gameObject.transform.position.y, 8.892578f, t);
+            float newYPosition = Mathf.Lerp(_cameraController.gameObject.transform.position.y, CameraController.CameraDefaultY, t);
             _cameraController.SetYPosition(newYPosition);
 
-            newTimeScale = Mathf.Lerp(Time.timeScale, 1, t);
+            newTimeScale = Mathf.Lerp(Time.timeScale, NormalGameTime, t);
 			Time.timeScale = newTimeScale;
 			
 			// Ends the blend either on reaching the target scale or when the accumulated time
 			// reaches the duration, then snaps every value to its exact target.
-			if(newTimeScale >= 1 || _slowDownTimeAccumulated >= TimeToSlowDownOrRestore)
+			if(newTimeScale >= NormalGameTime || _slowDownTimeAccumulated >= TimeToSlowDownOrRestore)
 			{	
-				Time.timeScale = 1;
+				Time.timeScale = NormalGameTime;
 				_gameTimeState = GameTimeState.None;
 
-                _cameraController.xAxisOffset = 5.25f;
-                _cameraController.camera.fov = 60;
-                _cameraController.SetYPosition(8.892578f);
+                _cameraController.xAxisOffset = CameraController.XAxisOffsetDefault;
+                _cameraController.camera.fov = CameraController.FOVDefault;
+                _cameraController.SetYPosition(CameraController.CameraDefaultY);
 			}
 		}
 		else if(_gameTimeState == GameTimeState.SlowingDown)
 		{
-            _cameraController.camera.fov = Mathf.Lerp(_cameraController.camera.fov, 45, t);
-            _cameraController.xAxisOffset = Mathf.Lerp(_cameraController.xAxisOffset, 1, t);
+            _cameraController.camera.fov = Mathf.Lerp(_cameraController.camera.fov, CameraController.ZoomDefault, t);
+            _cameraController.xAxisOffset = Mathf.Lerp(_cameraController.xAxisOffset, CameraController.CameraCenterX, t);
 
-            float newYPosition = Mathf.Lerp(_cameraController.gameObject.transform.position.y, 6.75f, t);
+            float newYPosition = Mathf.Lerp(_cameraController.gameObject.transform.position.y, CameraController.CameraCenterY, t);
             _cameraController.SetYPosition(newYPosition);
 
-            newTimeScale = Mathf.Lerp(Time.timeScale, 0.25f, t);
+            newTimeScale = Mathf.Lerp(Time.timeScale, SlowGameTime, t);
 			Time.timeScale = newTimeScale;
 
-			if(newTimeScale <= 0.25f || _slowDownTimeAccumulated >= TimeToSlowDownOrRestore)
+			if(newTimeScale <= SlowGameTime || _slowDownTimeAccumulated >= TimeToSlowDownOrRestore)
 			{	
-				Time.timeScale = 0.25f;
+				Time.timeScale = SlowGameTime;
 				_gameTimeState = GameTimeState.None;
-                _cameraController.xAxisOffset = 1.0f;
-                _cameraController.camera.fov = 45;
-                _cameraController.SetYPosition(6.75f);
+                _cameraController.xAxisOffset = CameraController.CameraCenterX;
+                _cameraController.camera.fov = CameraController.ZoomDefault;
+                _cameraController.SetYPosition(CameraController.CameraCenterY);
 			}
 		}
 	}
@@ -363,7 +363,7 @@ public class GameController : MonoBehaviour
 
 	public void ResumeGameExecution()
 	{
-		Time.timeScale = 1;
+		Time.timeScale = NormalGameTime;
 	}
 
 	public void IncreaseCoins(PickupBase pickup)
