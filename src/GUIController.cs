@@ -341,7 +341,7 @@ public class GUIController : MonoBehaviour {
 	/// Shows the game over.
 	/// </summary>
 	public void ShowGameOver () {
-		PlayerProfile _profile = GameController.Profile;
+		PlayerProfile profile = GameController.Profile;
 		
 		if (_gameController.GamePlayType == GameplayType.Tutorial) {
             GUIUtils.HidePanel(_victoryMenuPanel);
@@ -349,14 +349,14 @@ public class GUIController : MonoBehaviour {
             GUIUtils.ShowPanel(_failedMenuPanel);
 		}
 		else { // Arcade game
-			string _levelReachedFormat = Localization.instance.Get("YouReachedLevel");
+			string levelReachedFormat = Localization.instance.Get("YouReachedLevel");
 			// The Arcade result depends on how far the run reached compared with Master progress,
 			// not on losing. A game over beyond LevelAchievedMasterMode still opens the challenge
 			// victory panel.
-			if (_gameController.CurrentLevel <= _profile.LevelAchievedMasterMode) {
+			if (_gameController.CurrentLevel <= profile.LevelAchievedMasterMode) {
 			// The level is shown one-based with two digits. For example, CurrentLevel 4 gives
 			// "05", and 99 gives "100", because "00" sets only a minimum width.
-			_currentLevelLabelFailedChallenge.text =  _levelReachedFormat.Replace("{0}", (_gameController.CurrentLevel + 1).ToString("00"));
+			_currentLevelLabelFailedChallenge.text =  levelReachedFormat.Replace("{0}", (_gameController.CurrentLevel + 1).ToString("00"));
                 GUIUtils.HidePanel(_pauseMenuPanel);
                 GUIUtils.HidePanel(_victoryMenuPanel);
                 GUIUtils.HidePanel(_victoryMenuChallengePanel);
@@ -364,7 +364,7 @@ public class GUIController : MonoBehaviour {
                 GUIUtils.ShowPanel(_failedMenuPanel);
 			}
 			else {
-			_currentLevelLabelVictoryChallenge.text =  _levelReachedFormat.Replace("{0}", (_gameController.CurrentLevel + 1).ToString("00"));
+			_currentLevelLabelVictoryChallenge.text =  levelReachedFormat.Replace("{0}", (_gameController.CurrentLevel + 1).ToString("00"));
                 GUIUtils.HidePanel(_pauseMenuPanel);
                 GUIUtils.HidePanel(_victoryMenuPanel);
                 GUIUtils.HidePanel(_failedMenuPanel);
@@ -379,14 +379,14 @@ public class GUIController : MonoBehaviour {
 	/// Shows the victory.
 	/// </summary>
 	public void ShowVictory () {
-		PlayerProfile _profile = GameController.Profile;
+		PlayerProfile profile = GameController.Profile;
 		
 		if (_gameController.GamePlayType == GameplayType.Tutorial) {
-			string _levelText = Localization.instance.Get("LevelNormal");
+			string levelText = Localization.instance.Get("LevelNormal");
 			
 			// This shows the profile's total across all levels, not the coins from this level.
-			_starsCollectedMessage.text = string.Format("{0}", _profile.TotalCoins);
-			_currentLevelVictoryMessage.text = _levelText.Replace("{0}", (_gameController.CurrentLevel + 1).ToString("00"));
+			_starsCollectedMessage.text = string.Format("{0}", profile.TotalCoins);
+			_currentLevelVictoryMessage.text = levelText.Replace("{0}", (_gameController.CurrentLevel + 1).ToString("00"));
 			
 			// HUD Stars level achievement indicators
 			if (_gameController.Coins == 0) {
@@ -418,7 +418,7 @@ public class GUIController : MonoBehaviour {
             GUIUtils.ShowPanel(_victoryMenuPanel);
 		}
 		else { // Arcade game
-			string _levelReachedFormat = Localization.instance.Get("YouReachedLevel");
+			string levelReachedFormat = Localization.instance.Get("YouReachedLevel");
             // Only in Arcade mode, CurrentLevel is zero-based, so this branch fires on the level
             // shown to the player as 45 (CurrentLevel 44). It runs before the Master-progress
             // comparison, so the final-winner panel wins over both challenge outcomes.
@@ -429,8 +429,8 @@ public class GUIController : MonoBehaviour {
                 GUIUtils.HidePanel(_failedMenuPanel);
                 GUIUtils.ShowPanel(_realWinnerMenuPanel);
 			}
-			else if (_gameController.CurrentLevel <= _profile.LevelAchievedMasterMode) {	
-			_currentLevelLabelFailedChallenge.text =  _levelReachedFormat.Replace("{0}", (_gameController.CurrentLevel + 1).ToString("00"));
+			else if (_gameController.CurrentLevel <= profile.LevelAchievedMasterMode) {	
+			_currentLevelLabelFailedChallenge.text =  levelReachedFormat.Replace("{0}", (_gameController.CurrentLevel + 1).ToString("00"));
                 GUIUtils.HidePanel(_pauseMenuPanel);
                 GUIUtils.HidePanel(_victoryMenuPanel);
                 GUIUtils.HidePanel(_victoryMenuChallengePanel);
@@ -438,7 +438,7 @@ public class GUIController : MonoBehaviour {
                 GUIUtils.ShowPanel(_failedMenuPanel);
 			}
 			else {
-			_currentLevelLabelVictoryChallenge.text =  _levelReachedFormat.Replace("{0}", (_gameController.CurrentLevel + 1).ToString("00"));
+			_currentLevelLabelVictoryChallenge.text =  levelReachedFormat.Replace("{0}", (_gameController.CurrentLevel + 1).ToString("00"));
                 GUIUtils.HidePanel(_pauseMenuPanel);
                 GUIUtils.HidePanel(_victoryMenuPanel);
                 GUIUtils.HidePanel(_failedMenuPanel);
@@ -459,9 +459,9 @@ public class GUIController : MonoBehaviour {
 		// The label is optional, and the window opens without it. The PauseButton and
 		// StartLevelWindow lookups have no such guard.
 		if (GameObject.Find("StartLevelNumberLabel") != null) {
-			string _levelText = Localization.instance.Get("Level");
+			string levelText = Localization.instance.Get("Level");
 			
-			GameObject.Find("StartLevelNumberLabel").GetComponent<UILabel>().text = _levelText.Replace("{0}", (LevelNumber + 1).ToString("00"));
+			GameObject.Find("StartLevelNumberLabel").GetComponent<UILabel>().text = levelText.Replace("{0}", (LevelNumber + 1).ToString("00"));
 		}
         GUIUtils.ShowPanel(_startLevelWindow);
 		
@@ -482,32 +482,32 @@ public class GUIController : MonoBehaviour {
 		/// gets MusicVolume below, and the second is never set here.
 		/// </summary>
 		private void LoadSoundAndMusicSettingsFromProfile() {
-		UnityEngine.Object[] _sceneUIButtons = UnityEngine.Object.FindSceneObjectsOfType(typeof(UIButtonSound));
-		if (_sceneUIButtons != null && _sceneUIButtons.Length > 0) {
-			foreach (UIButtonSound _b in _sceneUIButtons) {
-				_b.volume = GameController.Profile.SoundFxVolume;
+		UnityEngine.Object[] sceneUIButtons = UnityEngine.Object.FindSceneObjectsOfType(typeof(UIButtonSound));
+		if (sceneUIButtons != null && sceneUIButtons.Length > 0) {
+			foreach (UIButtonSound button in sceneUIButtons) {
+				button.volume = GameController.Profile.SoundFxVolume;
 			}
 		}
 		
 		// General sounds
-		UnityEngine.Object[] _sceneSounds = UnityEngine.Object.FindSceneObjectsOfType(typeof(AudioSource));
-		if(_sceneSounds != null && _sceneSounds.Length > 0) {
-			foreach(AudioSource _s in _sceneSounds) {
-				if (	_s.name != "Background Music" && 
-					_s.name != "Player") 
+		UnityEngine.Object[] sceneSounds = UnityEngine.Object.FindSceneObjectsOfType(typeof(AudioSource));
+		if(sceneSounds != null && sceneSounds.Length > 0) {
+			foreach(AudioSource source in sceneSounds) {
+				if (	source.name != "Background Music" && 
+					source.name != "Player") 
 				{
-				_s.volume = GameController.Profile.SoundFxVolume;
+				source.volume = GameController.Profile.SoundFxVolume;
 				}
 			}
 		}
 		
 		// Background music
-		GameObject _bgMusicObject = GameObject.Find("Background Music");
-		AudioSource _bgMusic = _bgMusicObject != null ? _bgMusicObject.GetComponent<AudioSource>() : null;
+		GameObject bgMusicObject = GameObject.Find("Background Music");
+		AudioSource bgMusic = bgMusicObject != null ? bgMusicObject.GetComponent<AudioSource>() : null;
 		
-		if(_bgMusic != null)
+		if(bgMusic != null)
 		{
-			_bgMusic.volume = GameController.Profile.MusicVolume; 
+			bgMusic.volume = GameController.Profile.MusicVolume; 
 		}
 		
 	}
