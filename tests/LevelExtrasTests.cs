@@ -5,7 +5,7 @@ using Xunit;
 public class LevelExtrasTests : LevelTest
 {
     [Fact]
-    public void J30_Debug_timer_and_FPS_labels()
+    public void Debug_timer_and_FPS_labels()
     {
         System.Environment.SetEnvironmentVariable("SHOW_DEBUG_INFO", "1");
         Host.Start("Level 03");
@@ -27,7 +27,7 @@ public class LevelExtrasTests : LevelTest
     }
 
     [Fact]
-    public void J31_Objects_activate_by_distance_and_their_sounds_stop_with_the_game()
+    public void Objects_activate_by_distance_and_their_sounds_stop_with_the_game()
     {
         Play("Level 03");
         GameObject saw = Find("MovingSaw");
@@ -66,7 +66,7 @@ public class LevelExtrasTests : LevelTest
     }
 
     [Fact]
-    public void J32_A_drag_that_starts_on_the_object_moves_it_until_a_limit()
+    public void A_drag_that_starts_on_the_object_moves_it_until_a_limit()
     {
         Play("Level 03");
         Cruise(-500, 15);
@@ -86,7 +86,7 @@ public class LevelExtrasTests : LevelTest
     }
 
     [Fact]
-    public void J33_Blood_splashes_fade_away_and_the_overlay_fades_in_and_out()
+    public void Blood_splashes_fade_away_and_the_overlay_fades_in_and_out()
     {
         Host.Start("Level 03");
         Run("frames 1");
@@ -112,7 +112,7 @@ public class LevelExtrasTests : LevelTest
     }
 
     [Fact]
-    public void J34_Parallax_scrolls_until_disabled()
+    public void Parallax_scrolls_until_disabled()
     {
         Play("Level 03");
         Transform layer = Find("Parallax").transform;
@@ -125,7 +125,7 @@ public class LevelExtrasTests : LevelTest
     }
 
     [Fact]
-    public void J35_Guillotine_hides_then_is_thrown()
+    public void Guillotine_hides_then_is_thrown()
     {
         Play("Level 03");
         Cruise(-500, 15);

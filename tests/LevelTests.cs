@@ -5,7 +5,7 @@ using Xunit;
 public class LevelTests : LevelTest
 {
     [Fact]
-    public void J15_Level_opens_with_time_stopped_and_the_start_window()
+    public void Level_opens_with_time_stopped_and_the_start_window()
     {
         Host.Start("Level 03");
         Run("frames 1");
@@ -59,7 +59,7 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
-    public void J16_Jump_climbs_release_falls_the_player_moves_right_and_stays_on_screen()
+    public void Jump_climbs_release_falls_the_player_moves_right_and_stays_on_screen()
     {
         Play("Level 03");
         Run("hold Jump 20");
@@ -77,7 +77,7 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
-    public void J17_Magnet_turns_gravity_up_and_the_waterfall_swaps_its_cells()
+    public void Magnet_turns_gravity_up_and_the_waterfall_swaps_its_cells()
     {
         Play("Level 03");
         Place(100, 9);
@@ -102,7 +102,7 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
-    public void J18_Coins_count_in_training_and_fuel_fills_up_to_the_maximum()
+    public void Coins_count_in_training_and_fuel_fills_up_to_the_maximum()
     {
         Play("Level 03");
         GameObject coin = Find("Coin");
@@ -129,7 +129,7 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
-    public void J19_Challenge_thrust_costs_fuel_at_most_every_quarter_second_and_an_empty_tank_crashes()
+    public void Challenge_thrust_costs_fuel_at_most_every_quarter_second_and_an_empty_tank_crashes()
     {
         Play("ALevel 01");
         Run("hold Jump 30");
@@ -147,7 +147,7 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
-    public void J20_An_obstacle_disables_control_spins_the_body_and_takes_a_life()
+    public void An_obstacle_disables_control_spins_the_body_and_takes_a_life()
     {
         Play("Level 03");
         Place(60, 17);
@@ -174,7 +174,7 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
-    public void J21_Touching_an_enemy_plays_its_clip_spawns_blood_and_counts_it()
+    public void Touching_an_enemy_plays_its_clip_spawns_blood_and_counts_it()
     {
         Play("Level 03");
         GameObject enemy = Find("SideEnemy/Enemy");
@@ -268,7 +268,7 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
-    public void J22_Keys_A_and_S_blend_the_camera_and_time_to_slow_motion_and_back()
+    public void Keys_A_and_S_blend_the_camera_and_time_to_slow_motion_and_back()
     {
         Play("Level 03");
         Cruise(-500, 15);
@@ -292,7 +292,7 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
-    public void J23_Training_victory_saves_the_coins_and_completion_and_shows_the_panel()
+    public void Training_victory_saves_the_coins_and_completion_and_shows_the_panel()
     {
         Play("Level 03");
         Place(10, 9);
@@ -326,7 +326,7 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
-    public void J24_Game_over_shows_the_failed_panel_and_challenge_results_follow_the_best_level()
+    public void Game_over_shows_the_failed_panel_and_challenge_results_follow_the_best_level()
     {
         Play("Level 03");
         RunUntil(() => Game.IsGameOver, 600);
@@ -356,7 +356,7 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
-    public void J25_The_end_trigger_is_live_after_ten_seconds_and_ends_a_training_level()
+    public void The_end_trigger_is_live_after_ten_seconds_and_ends_a_training_level()
     {
         Play("Level 03");
         Cruise(297, 15);
@@ -371,7 +371,7 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
-    public void J25_A_challenge_loads_the_next_segment_ahead_and_counts_the_level_up()
+    public void A_challenge_loads_the_next_segment_ahead_and_counts_the_level_up()
     {
         Play("ALevel 01");
         Cruise(240, 15);
@@ -400,7 +400,7 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
-    public void J26_Pause_and_resume_by_button_and_Escape()
+    public void Pause_and_resume_by_button_and_Escape()
     {
         Play("Level 03");
         Run("click PauseButton", "frames 2");
@@ -417,7 +417,7 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
-    public void J27_Restart_quit_and_level_selection_leave_the_level()
+    public void Restart_quit_and_level_selection_leave_the_level()
     {
         Play("Level 03");
         Run("click PauseButton", "frames 2", "click RestartButton");

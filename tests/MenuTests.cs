@@ -6,7 +6,7 @@ using Xunit;
 public class MenuTests : GameTest
 {
     [Fact]
-    public void J03_Main_menu_windows_open_over_the_background_and_go_back()
+    public void Main_menu_windows_open_over_the_background_and_go_back()
     {
         Host.Start("Menu");
         Run("frames 1", "click SettingsButton");
@@ -25,7 +25,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J04_A_Chinese_device_chooses_its_language_and_Simplified_Chinese_shows_Weibo()
+    public void A_Chinese_device_chooses_its_language_and_Simplified_Chinese_shows_Weibo()
     {
         Environment.SetEnvironmentVariable("DEVICE_LANGUAGE", "Chinese");
         Host.Start("Menu");
@@ -57,7 +57,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J07_Volume_sliders_start_at_the_profile_and_set_music_sounds_and_profile()
+    public void Volume_sliders_start_at_the_profile_and_set_music_sounds_and_profile()
     {
         GameController.Profile.MusicVolume = 0.4f;
         Host.Start("Menu");
@@ -72,7 +72,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J08_Start_game_menu_walks_the_training_and_challenge_chains_by_click_and_Escape()
+    public void Start_game_menu_walks_the_training_and_challenge_chains_by_click_and_Escape()
     {
         GameController.Profile.TotalCoins = 7;
         Host.Start("StartGameMenu");
@@ -135,7 +135,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J09_Play_challenge_loads_the_first_challenge_level()
+    public void Play_challenge_loads_the_first_challenge_level()
     {
         Host.Start("StartGameMenu");
         Run("frames 1", "click MasterChallengeButton", "click MasterChallengeButtonTwo", "click PlayChallengeModeButton");
@@ -144,7 +144,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J10_Level_select_shows_numbers_stars_locks_and_loads_an_unblocked_level()
+    public void Level_select_shows_numbers_stars_locks_and_loads_an_unblocked_level()
     {
         GameController.Profile.SetLevelCoins(6, 2);
         GameController.Profile.SetLevelCompleted(6);
@@ -190,7 +190,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J11_Quick_buttons_load_their_level_at_once()
+    public void Quick_buttons_load_their_level_at_once()
     {
         StartGameMenuController.ActionToPerformOnMenu = ActionToPerform.LaunchLevelSelectionTrainingMode;
         Host.Start("StartGameMenu");
@@ -199,7 +199,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J12_Extras_panels_and_addresses_by_language()
+    public void Extras_panels_and_addresses_by_language()
     {
         Host.Start("ExtrasMenu");
         Run("frames 1", "click TrailerButton", "click FacebookUrlButton");
@@ -229,7 +229,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J13_Wallpapers_unlock_by_completed_levels()
+    public void Wallpapers_unlock_by_completed_levels()
     {
         for (int level = 0; level < 3; level++) GameController.Profile.SetLevelCompleted(level);
         Host.Start("ExtrasMenu");
@@ -241,7 +241,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J14_Download_writes_a_png_and_refreshes_the_gallery()
+    public void Download_writes_a_png_and_refreshes_the_gallery()
     {
         string file = "/sdcard/Download/wallpaper1.png";
         Directory.CreateDirectory("/sdcard/Download");

@@ -5,7 +5,7 @@ using Xunit;
 public class SavedDataTests : LevelTest
 {
     [Fact]
-    public void J36_A_profile_saved_by_one_object_loads_in_a_new_one_per_slot()
+    public void A_profile_saved_by_one_object_loads_in_a_new_one_per_slot()
     {
         PlayerProfile saved = new PlayerProfile(2);
         saved.Load();
@@ -95,7 +95,7 @@ public class SavedDataTests : LevelTest
     }
 
     [Fact]
-    public void J37_Attributes_save_load_reset_and_reach_the_player()
+    public void Attributes_save_load_reset_and_reach_the_player()
     {
         PlayerAttributes attributes = new PlayerAttributes("DP_2_");
         attributes.SetAttribute(PlayerAttributeID.Speed, 3);
@@ -121,7 +121,7 @@ public class SavedDataTests : LevelTest
     }
 
     [Fact]
-    public void J38_Inventory_parses_saves_adds_removes_and_resets()
+    public void Inventory_parses_saves_adds_removes_and_resets()
     {
         PlayerPrefs.SetString("DP_3_Inventory", "InventoryObject2=4|bad|InventoryObject3=x|Lost=5|Unknown=2");
         Inventory inventory = new Inventory("DP_3_");
@@ -149,7 +149,7 @@ public class SavedDataTests : LevelTest
     }
 
     [Fact]
-    public void J39_PlayerPrefsX_arrays_and_vectors_read_back_with_defaults()
+    public void PlayerPrefsX_arrays_and_vectors_read_back_with_defaults()
     {
         PlayerPrefsX.SetBoolArray("b", true, false);
         PlayerPrefsX.SetIntArray("i", 1, 2, 3);
@@ -175,7 +175,7 @@ public class SavedDataTests : LevelTest
     }
 
     [Fact]
-    public void J40_SearchUtils_finds_scripts_and_objects_and_GUIUtils_shows_and_hides_panels()
+    public void SearchUtils_finds_scripts_and_objects_and_GUIUtils_shows_and_hides_panels()
     {
         Host.Start("Level 03");
         Run("frames 1");

@@ -4,7 +4,7 @@ using Xunit;
 public class SocialTests : LevelTest
 {
     [Fact]
-    public void J05_Facebook_button_logs_in_asking_email_then_logs_out()
+    public void Facebook_button_logs_in_asking_email_then_logs_out()
     {
         Host.Start("Menu");
         Run("frames 1", "click FacebookButton");
@@ -16,7 +16,7 @@ public class SocialTests : LevelTest
     }
 
     [Fact]
-    public void J06_Weibo_button_asks_the_activity_to_authorize()
+    public void Weibo_button_asks_the_activity_to_authorize()
     {
         System.Environment.SetEnvironmentVariable("DEVICE_LANGUAGE", "Chinese");
         PlayerPrefs.SetString("LanguageAndroid", "ChineseSimplified");
@@ -34,7 +34,7 @@ public class SocialTests : LevelTest
     }
 
     [Fact]
-    public void J28_Facebook_share_logs_in_first_then_posts_the_level_message()
+    public void Facebook_share_logs_in_first_then_posts_the_level_message()
     {
         FacebookAndroid.AccountName = "Alice";
         Win();
@@ -48,7 +48,7 @@ public class SocialTests : LevelTest
     }
 
     [Fact]
-    public void J28_Simplified_Chinese_shares_to_Weibo_with_the_formatted_message()
+    public void Simplified_Chinese_shares_to_Weibo_with_the_formatted_message()
     {
         PlayerPrefs.SetString("Language", "ChineseSimplified");
         Win();
@@ -63,7 +63,7 @@ public class SocialTests : LevelTest
     }
 
     [Fact]
-    public void J29_The_signed_in_name_is_saved_in_the_profile()
+    public void The_signed_in_name_is_saved_in_the_profile()
     {
         SocialManager.FacebookSaveUserName();
         Assert.Equal("The user", GameController.Profile.UserNameFacebook);

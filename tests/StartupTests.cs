@@ -4,7 +4,7 @@ using Xunit;
 public class StartupTests : GameTest
 {
     [Fact]
-    public void J01_Intro_plays_the_movie_then_goes_through_the_loading_screen_to_the_menu()
+    public void Intro_plays_the_movie_then_goes_through_the_loading_screen_to_the_menu()
     {
         Host.Start("Intro");
         Assert.True(Reported("PlayFullScreenMovie Intro.mp4"));
@@ -14,7 +14,7 @@ public class StartupTests : GameTest
     }
 
     [Fact]
-    public void J02_Loading_screen_waits_a_second_then_loads_the_named_level()
+    public void Loading_screen_waits_a_second_then_loads_the_named_level()
     {
         LoadingScreen.LoadLevel("ExtrasMenu", true);
         Run("frames 50");
@@ -24,7 +24,7 @@ public class StartupTests : GameTest
     }
 
     [Fact]
-    public void J02_Loading_screen_with_no_name_logs_and_loads_nothing()
+    public void Loading_screen_with_no_name_logs_and_loads_nothing()
     {
         LoadingScreen.LoadLevel("", true);
         Run("frames 120");
