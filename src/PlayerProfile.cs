@@ -327,8 +327,8 @@ public class PlayerProfile : IPlayerProfile {
     public void SetLevelCoins( int levelNumber, int coins ) {
         var points = 0;
         _coinsPerLevel[levelNumber] = coins;
-        foreach ( var l in _coinsPerLevel ) {
-            points += l;
+        foreach ( var levelCoins in _coinsPerLevel ) {
+            points += levelCoins;
         }
         _totalCoins = points;
     }
